@@ -1,0 +1,20 @@
+using System.ServiceModel;
+using Sage.STO.Core.Reporting;
+using Sage.STO.Core.Proxy;
+using System;
+
+namespace Sage.CRE.CoreProxy.Reporting
+{
+	/// <summary>
+	/// Single-instance host serialized on the synchronization context; all upgrader operations come
+	/// from the base class.
+	/// </summary>
+	[ServiceBehavior(
+		InstanceContextMode = InstanceContextMode.Single,
+		ConcurrencyMode = ConcurrencyMode.Single,
+		UseSynchronizationContext = true)]
+	public class CrystalReportUpgraderService : ServiceBase<CrystalReportUpgraderService, ICrystalReportUpgrader>, ICrystalReportUpgraderService
+	{
+        public CrystalReportUpgraderService() { }
+	}
+}

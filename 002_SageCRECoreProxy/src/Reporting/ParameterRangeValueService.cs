@@ -1,0 +1,23 @@
+using System.ServiceModel;
+using Sage.STO.Core.Reporting;
+using Sage.STO.Core.Proxy;
+using System;
+
+namespace Sage.CRE.CoreProxy.Reporting
+{
+	/// <summary>
+	/// Single-instance host serialized on the synchronization context; all operations come from the
+	/// base class.
+	/// </summary>
+	[ServiceBehavior(
+		InstanceContextMode = InstanceContextMode.Single,
+		ConcurrencyMode = ConcurrencyMode.Single,
+		UseSynchronizationContext = true)]
+	public class ParameterRangeValueService : ServiceBase<ParameterRangeValueService, IParameterRangeValue>, IParameterRangeValueService
+	{
+		public ParameterRangeValueService()
+		{
+		}
+
+	}
+}

@@ -1,0 +1,23 @@
+using System.ServiceModel;
+using Sage.STO.Core.Reporting;
+using Sage.STO.Core.Proxy;
+using System;
+
+namespace Sage.CRE.CoreProxy.Reporting
+{
+	/// <summary>
+	/// Single-instance host, serialized on the synchronization context; all behaviour comes from
+	/// the base class.
+	/// </summary>
+	[ServiceBehavior(
+		InstanceContextMode = InstanceContextMode.Single,
+		ConcurrencyMode = ConcurrencyMode.Single,
+		UseSynchronizationContext = true)]
+	public class ParameterValueService : ServiceBase<ParameterValueService, IParameterValue>, IParameterValueService
+	{
+		public ParameterValueService()
+		{
+		}
+
+	}
+}

@@ -9,11 +9,7 @@ namespace Sage.CRE.CoreProxy.Reporting
 	/// Single-instance host serialized on the synchronization context; all upgrader operations come
 	/// from the base class.
 	/// </summary>
-	[ServiceBehavior(
-		InstanceContextMode = InstanceContextMode.Single,
-		ConcurrencyMode = ConcurrencyMode.Single,
-		UseSynchronizationContext = true)]
-	public class CrystalReportUpgraderService : ServiceBase<CrystalReportUpgraderService, ICrystalReportUpgrader>, ICrystalReportUpgraderService
+	public partial class CrystalReportUpgraderService : ServiceBase<CrystalReportUpgraderService, ICrystalReportUpgrader>, ICrystalReportUpgraderService
 	{
         public CrystalReportUpgraderService() { }
 	}

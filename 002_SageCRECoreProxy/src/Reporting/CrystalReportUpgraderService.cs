@@ -10,7 +10,7 @@ namespace Sage.CRE.CoreProxy.Reporting {
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single,
                      ConcurrencyMode = ConcurrencyMode.Single,
                      UseSynchronizationContext = true)]
-    public class CrystalReportUpgraderService : ServiceBase<CrystalReportUpgraderService, ICrystalReportUpgrader>, ICrystalReportUpgraderService {
+    public partial class CrystalReportUpgraderService : ServiceBase<CrystalReportUpgraderService, ICrystalReportUpgrader>, ICrystalReportUpgraderService {
 
         //==============================================================================
         // Object creation

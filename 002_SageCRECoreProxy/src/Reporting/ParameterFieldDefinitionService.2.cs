@@ -12,7 +12,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// context; calls into the wrapped reporting objects are therefore never concurrent.
     /// </summary>
     [ServiceBehavior(InstanceContextMode=InstanceContextMode.Single, ConcurrencyMode=ConcurrencyMode.Single, UseSynchronizationContext=true)]
-    public class ParameterFieldDefinitionService : ServiceBase<ParameterFieldDefinitionService, Sage.STO.Core.Reporting.IParameterFieldDefinition>, IParameterFieldDefinitionService
+    public partial class ParameterFieldDefinitionService : ServiceBase<ParameterFieldDefinitionService, Sage.STO.Core.Reporting.IParameterFieldDefinition>, IParameterFieldDefinitionService
     {
         public ParameterFieldDefinitionService() {} 
 

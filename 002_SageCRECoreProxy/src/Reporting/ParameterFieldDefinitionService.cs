@@ -9,15 +9,8 @@ namespace Sage.CRE.CoreProxy.Reporting
 	/// Single-instance host serialized on the synchronization context; all parameter-definition
 	/// operations come from the base class.
 	/// </summary>
-	[ServiceBehavior(
-		InstanceContextMode = InstanceContextMode.Single,
-		ConcurrencyMode = ConcurrencyMode.Single,
-		UseSynchronizationContext = true)]
-	public class ParameterFieldDefinitionService : ServiceBase<ParameterFieldDefinitionService, IParameterFieldDefinition>, IParameterFieldDefinitionService
+	public partial class ParameterFieldDefinitionService : ServiceBase<ParameterFieldDefinitionService, IParameterFieldDefinition>, IParameterFieldDefinitionService
 	{
-		public ParameterFieldDefinitionService()
-		{
-		}
 
 	}
 

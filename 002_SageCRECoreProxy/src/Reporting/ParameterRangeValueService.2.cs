@@ -11,7 +11,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// Single shared instance with serialized calls, bound to the host's synchronization context.
     /// </summary>
     [ServiceBehavior(InstanceContextMode=InstanceContextMode.Single, ConcurrencyMode=ConcurrencyMode.Single, UseSynchronizationContext=true)]
-    public class ParameterRangeValueService : ServiceBase<ParameterRangeValueService, Sage.STO.Core.Reporting.IParameterRangeValue>, IParameterRangeValueService
+    public partial class ParameterRangeValueService : ServiceBase<ParameterRangeValueService, Sage.STO.Core.Reporting.IParameterRangeValue>, IParameterRangeValueService
     {
         public ParameterRangeValueService() {} 
 

@@ -9,15 +9,8 @@ namespace Sage.CRE.CoreProxy.Reporting
 	/// Single-instance host serialized on the synchronization context; all operations come from the
 	/// base class.
 	/// </summary>
-	[ServiceBehavior(
-		InstanceContextMode = InstanceContextMode.Single,
-		ConcurrencyMode = ConcurrencyMode.Single,
-		UseSynchronizationContext = true)]
-	public class ParameterRangeValueService : ServiceBase<ParameterRangeValueService, IParameterRangeValue>, IParameterRangeValueService
+	public partial class ParameterRangeValueService : ServiceBase<ParameterRangeValueService, IParameterRangeValue>, IParameterRangeValueService
 	{
-		public ParameterRangeValueService()
-		{
-		}
 
 	}
 }

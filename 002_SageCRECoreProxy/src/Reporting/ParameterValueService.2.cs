@@ -12,7 +12,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// here.
     /// </summary>
     [ServiceBehavior(InstanceContextMode=InstanceContextMode.Single, ConcurrencyMode=ConcurrencyMode.Single, UseSynchronizationContext=true)]
-    public class ParameterValueService : ServiceBase<ParameterValueService, Sage.STO.Core.Reporting.IParameterValue>, IParameterValueService
+    public partial class ParameterValueService : ServiceBase<ParameterValueService, Sage.STO.Core.Reporting.IParameterValue>, IParameterValueService
     {
         public ParameterValueService() {} 
 

@@ -9,15 +9,8 @@ namespace Sage.CRE.CoreProxy.Reporting
 	/// Single-instance host, serialized on the synchronization context; all behaviour comes from
 	/// the base class.
 	/// </summary>
-	[ServiceBehavior(
-		InstanceContextMode = InstanceContextMode.Single,
-		ConcurrencyMode = ConcurrencyMode.Single,
-		UseSynchronizationContext = true)]
-	public class ParameterValueService : ServiceBase<ParameterValueService, IParameterValue>, IParameterValueService
+	public partial class ParameterValueService : ServiceBase<ParameterValueService, IParameterValue>, IParameterValueService
 	{
-		public ParameterValueService()
-		{
-		}
 
 	}
 }

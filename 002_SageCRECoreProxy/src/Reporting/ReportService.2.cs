@@ -13,7 +13,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// one context and are never entered concurrently by this service.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = true)]
-    internal class ReportService : ServiceBase<ReportService, IReport>, IReportService
+    public partial class ReportService : ServiceBase<ReportService, IReport>, IReportService
     {
         public ReportService()
         {

@@ -9,15 +9,8 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// Single-instance host serialized on the synchronization context; all operations come from the
     /// base class.
     /// </summary>
-    [ServiceBehavior(
-        InstanceContextMode = InstanceContextMode.Single,
-        ConcurrencyMode = ConcurrencyMode.Single,
-        UseSynchronizationContext = true)]
-    public class ReportService : ServiceBase<ReportService, IReport>, IReportService
+    public partial class ReportService : ServiceBase<ReportService, IReport>, IReportService
     {
-        public ReportService()
-        {
-        }
 
     }
 }

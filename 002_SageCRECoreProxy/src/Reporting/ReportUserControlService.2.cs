@@ -13,7 +13,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// opens, so the Invoke calls below marshal onto the form's UI thread.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = true)]
-    public class ReportUserControlService : ServiceBase<ReportUserControlService, IReportUserControl>, IReportUserControlService
+    public partial class ReportUserControlService : ServiceBase<ReportUserControlService, IReportUserControl>, IReportUserControlService
     {
         public ReportUserControlService()
         {

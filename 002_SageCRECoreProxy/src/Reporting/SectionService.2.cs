@@ -10,7 +10,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// service.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = true)]
-    public class SectionService : ServiceBase<SectionService, ISection>, ISectionService
+    public partial class SectionService : ServiceBase<SectionService, ISection>, ISectionService
     {
         public SectionService()
         {

@@ -8,15 +8,8 @@ namespace Sage.CRE.CoreProxy.Reporting
 	/// <summary>
 	/// Single-instance, context-serialized host; all operations come from the base class.
 	/// </summary>
-	[ServiceBehavior(
-		InstanceContextMode = InstanceContextMode.Single,
-		ConcurrencyMode = ConcurrencyMode.Single,
-		UseSynchronizationContext = true)]
-	public class SectionService : ServiceBase<SectionService, ISection>, ISectionService
+	public partial class SectionService : ServiceBase<SectionService, ISection>, ISectionService
 	{
-		public SectionService()
-		{
-		}
 
 	}
 }

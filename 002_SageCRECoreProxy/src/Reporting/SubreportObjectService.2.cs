@@ -10,7 +10,7 @@ namespace Sage.CRE.CoreProxy.Reporting
     /// services.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single, UseSynchronizationContext = true)]
-    public class SubreportObjectService : ServiceBase<SubreportObjectService, ISubreportObject>, ISubreportObjectService
+    public partial class SubreportObjectService : ServiceBase<SubreportObjectService, ISubreportObject>, ISubreportObjectService
     {
         public SubreportObjectService()
         {

@@ -19,6 +19,8 @@ namespace Tests
             string folder = Path.Combine(Path.GetTempPath(), "standin-tests-" + Guid.NewGuid().ToString("N"));
             Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin"), folder);
             Environment.SetEnvironmentVariable(Stubs.StandInRoot.Variable, folder);
+            // The upgrade tool's UFL folder is relative to the working directory (see README).
+            Environment.CurrentDirectory = folder;
             return folder;
         }
 

@@ -846,7 +846,7 @@ namespace UpgradeCrystalReports
                 {
                     Mode = selectModeForm.Mode;
 
-                    if (Mode == SelectModeForm.ModeOfOperation.CompanyFolder)
+                    if (Mode == SelectModeForm.ModeOfOperation.CompanyFolderMode)
                     {
                         if (LogInAndSelectDataFolder())
                             EnableCompanyFolderMode();
@@ -1139,7 +1139,7 @@ namespace UpgradeCrystalReports
         {
             // In company-folder mode the list comes from the company's menus and journals, not
             // from the text box.
-            if (Mode == SelectModeForm.ModeOfOperation.CompanyFolder)
+            if (Mode == SelectModeForm.ModeOfOperation.CompanyFolderMode)
                 UpgradeCompanyFolderReportMenusAndJournals();
             else
             {

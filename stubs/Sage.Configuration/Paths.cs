@@ -12,6 +12,24 @@ namespace Sage.Configuration
         {
             get { return StandInRoot.SubFolder("Config"); }
         }
+
+        public static string SharedFolder
+        {
+            get { return ResolveUrl("tspath://shared"); }
+        }
+
+        public static string ResolveUrl(string url)
+        {
+            return PathRegistrar.ResolveUrl(url);
+        }
+
+        public static class AccountingPaths
+        {
+            public static string ReportsFolder
+            {
+                get { return StandInRoot.SubFolder("Reports"); }
+            }
+        }
     }
 
     public static class PathRegistrar

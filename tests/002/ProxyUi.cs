@@ -19,7 +19,8 @@ namespace Tests.Part002
         {
             lock (typeof(ProxyUi))
             {
-                if (_form != null)
+                // A form closed by another thread's Application.Exit is started again.
+                if (_form != null && !_form.IsDisposed)
                 {
                     return;
                 }

@@ -3,16 +3,19 @@
 //   SECURITY_ISENABLED     ReturnValue = SecurityEnabled from Config\Security.txt (default "false")
 //   CREDENTIALS_DLG        a user/password dialog; on OK the shared session gets the user and password
 //   SELECT_DATAFOLDER_DLG  a list of the data folders in the company list (part 004); on OK the shared
-//                          session gets the folder and is connected to its company
+//                          session gets the company and its folder (a relative folder is taken from the
+//                          stand-in root) and is connected to the company
 // A reply is <Response><ReturnValue/><Result>OK|Cancel</Result><Error/></Response>.
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using Sage.Business.Security;
 using Sage.Data.CRE;
+using Stubs;
 
 namespace Sage.Messaging
 {
@@ -100,15 +103,15 @@ namespace Sage.Messaging
                     case EnterpriseMessageIds.SELECT_DATAFOLDER_DLG:
                         DataTable folders = CompanyListManager.GetDataFolders(CompanyListManager.HiddenState.HideHidden);
                         using (HostDialog dialog = new HostDialog("Select Data Folder", null, folders.Rows.Cast<DataRow>()
-                            .Select(r => new[] { (string)r["CompanyName"], (string)r["DataFolderPath"] }).ToArray()))
+                            .Select(r => new[] { (string)r["CompanyName"], (string)r["DataFolderPath"], (string)r["CompanyId"] }).ToArray()))
                         {
                             DialogResult result = dialog.ShowDialog(owner);
                             if (result == DialogResult.OK)
                             {
                                 CRESession session = CRESessionFactory.GetCRESession();
-                                session.CompanyId = null;
+                                session.CompanyId = dialog.Values[2];
                                 session.Company = null;
-                                session.CompanyDataFolder = dialog.Values[1];
+                                session.CompanyDataFolder = Path.IsPathRooted(dialog.Values[1]) ? dialog.Values[1] : Path.Combine(StandInRoot.Folder, dialog.Values[1]);
                                 ConnectionProvider.EstablishCompanyConnections(session);
                             }
                             return Response("", result, "");
@@ -156,6 +159,7 @@ namespace Sage.Messaging
                     Location = new Point(10, top), Size = new Size(400, 200) };
                 _list.Columns.Add("Company", 150);
                 _list.Columns.Add("Data folder", 240);
+                _list.Columns.Add("Id", 0);
                 _list.Items.AddRange(rows.Select(r => new ListViewItem(r)).ToArray());
                 Controls.Add(_list);
             }
@@ -178,7 +182,7 @@ namespace Sage.Messaging
                 {
                     return _fields.Select(f => f.Text).ToArray();
                 }
-                return _list.SelectedItems.Count == 0 ? new string[2] : _list.SelectedItems[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
+                return _list.SelectedItems.Count == 0 ? new string[3] : _list.SelectedItems[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray();
             }
         }
     }

@@ -56,7 +56,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 		private int _assistPaneIconIndex = -1;
 		private int _goButtonIconIndex = -1;
 		private string liveChatUrl = "http://chat.example/in-product-live-chat";
-		private HelpProvider _helpProvider = new HelpProvider();
+		private Sage.UI.Help.HelpProvider _helpProvider = new Sage.UI.Help.HelpProvider();
 
 		[DllImport("kernel32.dll")]
 		static extern uint GetLongPathName(

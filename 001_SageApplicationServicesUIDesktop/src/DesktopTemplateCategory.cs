@@ -150,7 +150,7 @@ namespace Sage.ApplicationServices.UI.Desktop
             string name = string.Empty;
             // Takes the last backslash-separated token, so "C:\Templates\Finance" gives "Finance".
             // With a trailing backslash the last token is empty.
-            string[] pathTokens = fullPath.Split('\\'); 
+            string[] pathTokens = fullPath.Split('\\', '/'); 
 
             if (pathTokens.Length >= 1)
                 name = pathTokens[pathTokens.Length - 1];

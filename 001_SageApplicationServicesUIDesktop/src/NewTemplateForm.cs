@@ -18,7 +18,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 	/// <summary>
 	/// Dialog for creating a new desktop configuration from a template.
 	/// </summary>
-	public class NewTemplateForm : Sage.UI.ThemeFormBase
+	public class NewTemplateForm : ThemeFormBase
 	{
         private Sage.UI.AppShell.IAppShell _appshell;
 

@@ -35,7 +35,8 @@ namespace Sage.Configuration
     public static class PathRegistrar
     {
         /// <summary>
-        /// "scheme://a/b\c" becomes root\scheme\a\b\c; a plain path is returned as it is.
+        /// "scheme://a/b\c" becomes root\scheme\a\b\c; "specialpath://librarymanager.SharedConfigLocation\a"
+        /// starts from that folder; a plain path is returned as it is.
         /// </summary>
         public static string ResolveUrl(string url)
         {
@@ -45,6 +46,15 @@ namespace Sage.Configuration
                 return url;
             }
             string path = Path.Combine(StandInRoot.Folder, url.Substring(0, schemeEnd).ToLowerInvariant());
+            string[] special = { "librarymanager.SharedConfigLocation", "librarymanager.UserConfigLocation" };
+            foreach (string name in special)
+            {
+                if (url.Substring(schemeEnd + 3).StartsWith(name, StringComparison.OrdinalIgnoreCase))
+                {
+                    path = name == special[0] ? LibraryManager.SharedConfigLocation : LibraryManager.UserConfigLocation;
+                    url = url.Substring(0, schemeEnd + 3) + url.Substring(schemeEnd + 3 + name.Length);
+                }
+            }
             foreach (string name in url.Substring(schemeEnd + 3).Split(new[] { '/', '\\' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 path = Path.Combine(path, name);

@@ -21,6 +21,9 @@ namespace Tests
             Environment.SetEnvironmentVariable(Stubs.StandInRoot.Variable, folder);
             // The upgrade tool's UFL folder is relative to the working directory (see README).
             Environment.CurrentDirectory = folder;
+            // Mono's file dialogs fall back to the desktop folder when the folder they remember
+            // is gone.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Directory.CreateDirectory(Path.Combine(folder, "Desktop")).FullName);
             return folder;
         }
 

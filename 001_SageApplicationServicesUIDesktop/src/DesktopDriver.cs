@@ -1078,7 +1078,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 			{
 				// The pane receives the shell ID, the help file and the help topic as separate
 				// quoted arguments.
-				argList += " \"" + _appshell.ID + "\"" + "  \"" + sFileName + "\"" + "  \"" + sHelpTopicId + "\" " + "\"  \"" + "\" " ;                    
+				argList += " \"" + _appshell.ID + "\"" + "  \"" + sFileName + "\"" + "  \"" + sHelpTopicId + "\" " + "\"  \"" + " " ;                    
 			}
 			startInfo.Arguments = argList;
 			p.StartInfo = startInfo;

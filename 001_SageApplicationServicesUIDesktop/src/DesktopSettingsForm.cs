@@ -531,7 +531,7 @@ namespace Sage.ApplicationServices.UI.Desktop
             // Asks only when something changed, the Cancel button was not used, and the user is
             // closing the window. The answer replaces the form's DialogResult, and Yes saves
             // first.
-            if (this._newDesktopSettingsChanged && !this._userCancelled && ((FormClosingEventArgs)e).CloseReason == CloseReason.UserClosing)
+            if (this._newDesktopSettingsChanged && !this._userCancelled && ((e as FormClosingEventArgs)?.CloseReason ?? CloseReason.UserClosing) == CloseReason.UserClosing)
             {
                 DialogResult = MessageBox.Show("You have unsaved changes.  Would you like to save them before closing this window?", "Unsaved Changes", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (DialogResult == DialogResult.Yes)
@@ -1027,6 +1027,11 @@ namespace Sage.ApplicationServices.UI.Desktop
             this._launchMySagePage = this._viewWhatsNewPage.Checked;
             this._launchSCPCPage = this._displaySCPC.Checked;
             this._launchSSOPage = this._displaySSO.Checked;
+            this.SaveDefaultConfig();
+            this.SaveWindowSettings();
+            this.UpdateHomePage();
+            this.UpdateSecondaryStartupPage();
+            this._newDesktopSettingsChanged = false;
         }
     }
 }

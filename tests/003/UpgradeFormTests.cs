@@ -233,15 +233,6 @@ namespace Tests.Part003
             });
         }
 
-        private static void AnswerFileDialog(string title, string filename, string button)
-        {
-            Ui.Answer(f => f.Text == title, f =>
-            {
-                Label label = f.Controls.OfType<Label>().First(l => l.Text == "File name:");
-                f.Controls.OfType<ComboBox>().OrderBy(c => Math.Abs(c.Top - label.Top)).First().Text = filename;
-                f.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
-            });
-        }
 
         [Fact]
         public void ResultsBoxIsCopiedAndSavedAndBrowseButtonsFillTheFolderBox()
@@ -259,7 +250,7 @@ namespace Tests.Part003
 
                 foreach (string name in new[] { "Results.txt", "Results.rtf" })
                 {
-                    AnswerFileDialog("Save As", Path.Combine(folder, name), "Save");
+                    Ui.AnswerFileDialog("Save As", Path.Combine(folder, name), "Save");
                     Ui.Call(form, "ResultsTextboxContextMenu_Save_Click", null, EventArgs.Empty);
                 }
                 Assert.Contains("Search completed", File.ReadAllText(Path.Combine(folder, "Results.txt")));
@@ -270,7 +261,7 @@ namespace Tests.Part003
                 Ui.Answer(f => f.Text == "Browse For Folder", f => f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
                 Ui.Call(form, "buttonReportDirectoryBrowse_Click", null, EventArgs.Empty);
                 Assert.Equal(Path.Combine(folder, "Sub"), folderBox.Text);
-                AnswerFileDialog("Open", "Customers.rpt", "Open");
+                Ui.AnswerFileDialog("Open", "Customers.rpt", "Open");
                 Ui.Call(form, "buttonReportFilenameBrowse_Click", null, EventArgs.Empty);
                 Assert.Equal(Path.Combine(folder, "Sub", "Customers.rpt"), folderBox.Text);
                 form.Close();

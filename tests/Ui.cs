@@ -7,7 +7,7 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
-namespace Tests.Part003
+namespace Tests
 {
     /// <summary>
     /// Runs WinForms code on its own STA thread, answers the modal dialogs it opens, and calls the
@@ -82,6 +82,23 @@ namespace Tests.Part003
                 texts.Add(f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Where(x => x.FieldType == typeof(string))
                     .Select(x => (string)x.GetValue(f)).Where(t => !String.IsNullOrEmpty(t)).DefaultIfEmpty("").First());
                 f.Close();
+            });
+        }
+
+        /// <summary>
+        /// Types the file name into the next file dialog with this title and clicks the button.
+        /// </summary>
+        public static void AnswerFileDialog(string title, string filename, string button)
+        {
+            Answer(f => f.Text == title, f =>
+            {
+                // Mono's file dialog warns in a message box when the folder it remembers is gone.
+                foreach (Form warning in Application.OpenForms.Cast<Form>().Where(w => w.GetType().Name == "MessageBoxForm" && !w.InvokeRequired).ToArray())
+                {
+                    warning.Close();
+                }
+                f.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown && c.GetType() == typeof(ComboBox)).Text = filename;
+                f.Controls.OfType<Button>().First(b => b.Text == button).PerformClick();
             });
         }
 

@@ -81,9 +81,14 @@ namespace Sage.Data.AOF
 
         public void TestConnection()
         {
-            if (String.IsNullOrEmpty(_dataFolder) || !Directory.Exists(_dataFolder))
+            TestDataFolder(_dataFolder);
+        }
+
+        internal static void TestDataFolder(string dataFolder)
+        {
+            if (!Directory.Exists(dataFolder))
             {
-                throw new DirectoryNotFoundException(String.Format("The data folder {0} does not exist.", _dataFolder));
+                throw new DirectoryNotFoundException(String.Format("The data folder {0} does not exist.", dataFolder));
             }
         }
     }
@@ -118,10 +123,7 @@ namespace Sage.Data.AOF
 
         public void TestConnection()
         {
-            if (!Directory.Exists(_connection.DataFolder))
-            {
-                throw new DirectoryNotFoundException(String.Format("The data folder {0} does not exist.", _connection.DataFolder));
-            }
+            AccountingConnectionInfo.TestDataFolder(_connection.DataFolder);
         }
     }
 }

@@ -249,10 +249,8 @@ namespace Sage.STO.Core.Reporting
             {
                 return null;
             }
-            MajorVersion = EngineMajorVersion;
-            MinorVersion = EngineMinorVersion;
             List<string> changed = new List<string>();
-            foreach (Report report in new[] { this }.Concat(_subreports))
+            foreach (Report report in WithSubreports(true))
             {
                 report.MajorVersion = EngineMajorVersion;
                 report.MinorVersion = EngineMinorVersion;
@@ -366,9 +364,17 @@ namespace Sage.STO.Core.Reporting
         }
 
         /// <summary>
-        /// The plain-text rendering: one page per section.
+        /// The plain-text rendering.
         /// </summary>
         internal string Render()
+        {
+            return String.Concat(RenderPages());
+        }
+
+        /// <summary>
+        /// The plain-text rendering, one page per section; the first page also holds the report's header.
+        /// </summary>
+        internal List<string> RenderPages()
         {
             StringBuilder text = new StringBuilder();
             text.AppendLine(ReportTitle.Length > 0 ? ReportTitle : Name);
@@ -386,16 +392,22 @@ namespace Sage.STO.Core.Reporting
             {
                 text.AppendLine("Table " + table.Name + " at " + table.Location + (table.Rows.HasValue ? ", " + table.Rows + " rows" : ""));
             }
-            int page = 0;
+            List<string> pages = new List<string>();
             foreach (Section section in SectionList)
             {
-                text.AppendLine(String.Format("--- Page {0}: {1} ---", ++page, section.Name));
+                text.AppendLine(String.Format("--- Page {0}: {1} ---", pages.Count + 1, section.Name));
                 foreach (ReportObject reportObject in section.Objects)
                 {
                     text.AppendLine(reportObject.Name + ": " + reportObject.Text);
                 }
+                pages.Add(text.ToString());
+                text.Clear();
             }
-            return text.ToString();
+            if (pages.Count == 0)
+            {
+                pages.Add(text.ToString());
+            }
+            return pages;
         }
 
         internal int PageCount

@@ -43,7 +43,7 @@ namespace Sage.UI.AppShell
                 }
             }
             _menu = new ShellMenu(this);
-            _toolBar = new ShellToolBar(this) ;
+            _toolBar = new ShellToolBar(this);
             _taskBar = new ShellTaskBar(this);
             _catalog = new ShellCatalog(this);
             _applicationInfo.Properties["Name"] = "Desktop";

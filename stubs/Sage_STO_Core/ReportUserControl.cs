@@ -3,7 +3,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Sage.STO.Core.Reporting;
 
@@ -75,11 +74,7 @@ namespace Sage_STO_Core
         public void SetReportSource()
         {
             Report report = _report as Report;
-            _pages = report == null ? new string[0] : Regex.Split(report.Render(), @"(?m)^(?=--- Page \d+:)").Where(p => p.Length > 0).ToArray();
-            if (_pages.Length > 1 && !_pages[0].StartsWith("--- Page"))
-            {
-                _pages = new[] { _pages[0] + _pages[1] }.Concat(_pages.Skip(2)).ToArray();
-            }
+            _pages = report == null ? new string[0] : report.RenderPages().ToArray();
             _titleLabel.Text = _report == null ? "" : (_report.ReportTitle.Length > 0 ? _report.ReportTitle : _report.Name);
             ShowPage(1);
         }

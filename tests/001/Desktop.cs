@@ -70,6 +70,11 @@ namespace Tests.Part001
             get { return Ui.Find<TreeView>(Shell, "TaskBar").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray(); }
         }
 
+        public ToolStrip ToolBar
+        {
+            get { return Shell.Controls.OfType<ToolStrip>().Single(t => !(t is MenuStrip) && !(t is StatusStrip)); }
+        }
+
         public static string Template(string name)
         {
             return Directory.GetFiles(Path.Combine(TestRoot.Folder, "SharedConfig", "Common Desktop", "Templates", "1033"), name, SearchOption.AllDirectories).Single();

@@ -49,7 +49,7 @@ namespace Tests.Part001
                     {
                         Assert.NotNull(desktop.Shell.MainMenu.GetMenuItem(id));
                     }
-                    ToolStrip toolBar = desktop.Shell.Controls.OfType<ToolStrip>().Single(t => !(t is MenuStrip) && !(t is StatusStrip));
+                    ToolStrip toolBar = desktop.ToolBar;
                     ToolStripComboBox[] combos = toolBar.Items.OfType<ToolStripComboBox>().ToArray();
                     Assert.Equal(new[] { "QUICK_SEARCH_TOOLBAR_COMBO", "ASSIST_SOURCE_TOOLBAR_COMBO" }, combos.Select(c => c.Name));
                     Assert.Equal(new object[] { "Accounting", "Reports" }, combos[1].Items.Cast<object>());
@@ -296,7 +296,7 @@ namespace Tests.Part001
                         desktop.Click("ASSIST_PANE_MENU");
                         Assert.Contains(@"1033\SageDesktop.chm", waitForLines(1)[0]);
 
-                        ToolStrip toolBar = desktop.Shell.Controls.OfType<ToolStrip>().Single(t => !(t is MenuStrip) && !(t is StatusStrip));
+                        ToolStrip toolBar = desktop.ToolBar;
                         ToolStripComboBox search = (ToolStripComboBox)toolBar.Items["QUICK_SEARCH_TOOLBAR_COMBO"];
                         ToolStripComboBox source = (ToolStripComboBox)toolBar.Items["ASSIST_SOURCE_TOOLBAR_COMBO"];
                         var messages = new List<string>();
@@ -362,7 +362,7 @@ namespace Tests.Part001
                     Assert.True(desktop.Driver.CanClose());
                     Assert.Equal(new[] { "asked" }, messages);
 
-                    ToolStrip toolBar = desktop.Shell.Controls.OfType<ToolStrip>().Single(t => !(t is MenuStrip) && !(t is StatusStrip));
+                    ToolStrip toolBar = desktop.ToolBar;
                     ((ToolStripComboBox)toolBar.Items["ASSIST_SOURCE_TOOLBAR_COMBO"]).SelectedItem = "Reports";
                     desktop.Driver.Close();
                     Assert.True(File.Exists(Path.Combine(_root, "UserConfig", "TaskBarState", "Default.dskx.state")));

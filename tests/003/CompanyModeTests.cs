@@ -34,11 +34,6 @@ namespace Tests.Part003
             return form;
         }
 
-        private static void Main()
-        {
-            typeof(UpgradeForm).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
-        }
-
         [Fact]
         public void LogInSelectsTheDataFolderAndCancelExits()
         {
@@ -51,7 +46,7 @@ namespace Tests.Part003
                 form.Close();
 
                 Ui.Answer("SelectModeForm", f => ChooseCompanyMode(f, d => Ui.Click(d, "Cancel")));
-                Main();
+                UpgradeFormTests.Main();
                 Assert.Empty(Application.OpenForms.OfType<UpgradeForm>().Where(f => !f.IsDisposed));
             });
         }
@@ -77,7 +72,7 @@ namespace Tests.Part003
                         });
                         Ui.Click(f, "buttonContinue");
                     });
-                    Main();
+                    UpgradeFormTests.Main();
                     Assert.Equal("You do not have authorization to upgrade these reports. Ask someone with Application Administrator rights to upgrade them.", messages.Single());
                     Assert.Equal("clerk", Sage.Data.CRE.CRESessionFactory.GetCRESession().UserName);
                 });

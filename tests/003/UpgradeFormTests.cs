@@ -66,7 +66,7 @@ namespace Tests.Part003
             Ui.PumpUntil(() => Results(form).Contains(endText));
         }
 
-        private static void Main(params string[] args)
+        internal static void Main(params string[] args)
         {
             typeof(UpgradeForm).Assembly.EntryPoint.Invoke(null, new object[] { args });
         }

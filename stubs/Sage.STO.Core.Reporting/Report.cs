@@ -98,6 +98,11 @@ namespace Sage.STO.Core.Reporting
             {
                 root = XDocument.Load(filename).Root;
             }
+            catch (IOException)
+            {
+                // A file in use stays an I/O failure, which the upgrader tries again.
+                throw;
+            }
             catch (Exception e)
             {
                 throw new InvalidDataException(String.Format("{0} is not a valid report file.", filename), e);

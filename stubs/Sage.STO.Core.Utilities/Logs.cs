@@ -159,7 +159,11 @@ namespace Sage.STO.Core.Utilities
             {
                 _cache.Clear();
             }
-            _box.ClearLog();
+            // A silent log leaves the box alone, as Write does.
+            if (!SilentMode)
+            {
+                _box.ClearLog();
+            }
         }
     }
 

@@ -2,6 +2,7 @@
 // with a tool bar, the report's title, a page number and the page's plain-text rendering.
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Sage.STO.Core.Reporting;
@@ -141,8 +142,24 @@ namespace Sage_STO_Core
             SetReportSource();
         }
 
+        /// <summary>
+        /// With no destination file set, asks the user for one each time, as the engine's viewer
+        /// does; Cancel exports nothing.
+        /// </summary>
         public void ExportReport()
         {
+            IExportOptions options = _report.ExportOptions;
+            if (options.DestinationType != ExportDestinationType.DiskFile || String.IsNullOrEmpty(options.DiskFileName))
+            {
+                using (SaveFileDialog dialog = new SaveFileDialog())
+                {
+                    if (dialog.ShowDialog(this) == DialogResult.OK)
+                    {
+                        File.WriteAllText(dialog.FileName, ((Report)_report).Render());
+                    }
+                }
+                return;
+            }
             _report.Export(true);
         }
 

@@ -324,6 +324,14 @@ namespace Tests.Part002
             Assert.Equal(broken, (string)failure.Attribute("file"));
             Assert.True((bool)failure.Attribute("loading"));
             Assert.Contains(XElement.Parse(upgrader.GetLogAsXML(guid)).Elements("Line"), l => l.Value == broken);
+
+            // A report that another program holds for a moment is tried again.
+            string locked = ProxyUi.Sample("Sales.rpt");
+            FileStream hold = File.Open(locked, FileMode.Open, FileAccess.ReadWrite, FileShare.None);
+            using (new System.Threading.Timer(s => hold.Dispose(), null, 300, Timeout.Infinite))
+            {
+                Assert.True(upgrader.UpgradeCrystalReport(guid, locked, true, 20));
+            }
         }
 
         [Fact]

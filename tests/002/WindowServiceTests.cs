@@ -51,6 +51,16 @@ namespace Tests.Part002
             Assert.Equal(1, viewer.CurrentPageNumber);
             Assert.Equal(3, viewer.LastPageNumber);
 
+            // No destination is set: Export asks where, and the window stays open.
+            string export = Path.Combine(TestRoot.NewFolder("export"), "Sales.txt");
+            form.Invoke(new Action(() =>
+            {
+                Ui.AnswerFileDialog("Save As", export, "Save");
+                viewer.Controls.OfType<ToolStrip>().Single().Items["Export"].PerformClick();
+            }));
+            Assert.StartsWith("Sales by Region", File.ReadAllText(export));
+            Assert.False(form.IsDisposed);
+
             string[] before = Directory.GetDirectories(Stubs.StandInRoot.SubFolder("MailDrop"));
             form.Invoke(new Action(() => viewer.Controls.OfType<ToolStrip>().Single().Items["E-mail as PDF"].PerformClick()));
             string mail = Directory.GetDirectories(Stubs.StandInRoot.SubFolder("MailDrop")).Except(before).Single();
@@ -62,6 +72,7 @@ namespace Tests.Part002
 
             forms.Close(formGuid);
             Assert.True(form.IsDisposed);
+            Assert.True(forms.GetIsFormClosed(formGuid));
             Assert.Equal(formsOpen, info.GetNumberReportFormsOpen(infoGuid));
             Assert.Null(_reports.GetFilename(report));
         }

@@ -136,6 +136,7 @@ namespace Tests.Part003
                 UpgradeForm form = ShowInFolderMode(folder, "/c");
                 RunAndWait(form, "buttonCheckReports_Click", "Total number Crystal Reports");
                 string results = Results(form);
+                Assert.StartsWith("Checking reports in '" + folder + "'", results);
                 Assert.Contains("'" + Path.Combine(folder, "Sales.rpt") + "' requires 2 formula fixes", results);
                 Assert.Contains("Number reports requiring formula fixes:  1", results);
                 Assert.Contains("'" + Path.Combine(folder, "Broken (CR).rpt") + "'", results);

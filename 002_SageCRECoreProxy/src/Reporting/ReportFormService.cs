@@ -238,6 +238,11 @@ namespace Sage.CRE.CoreProxy.Reporting
 		{
 			try
 			{
+				// A closed form has dereferenced itself; GetObject would create a new one.
+				if (!DoesObjectExist(strReportFormGUID))
+				{
+					return true;
+				}
 				IReportForm obj = GetObject(strReportFormGUID);
 				return obj.IsFormClosed;
 			}

@@ -497,20 +497,20 @@ namespace Sage.UI.AppShell
         }
     }
 
-    public class CatalogNode : ICatalogNode, ICatalogFolder, ICatalogTask
+    public class CatalogNode : ICatalogNode
     {
         public string Text { get; internal set; }
         public int IconIndex { get; internal set; }
+    }
+
+    public class CatalogFolder : CatalogNode, ICatalogFolder
+    {
         public IList<ICatalogNode> SubNodes { get; internal set; }
+    }
+
+    public class CatalogTask : CatalogNode, ICatalogTask
+    {
         public ITask Task { get; internal set; }
-    }
-
-    public class CatalogFolder : CatalogNode
-    {
-    }
-
-    public class CatalogTask : CatalogNode
-    {
     }
 
     /// <summary>
@@ -560,7 +560,7 @@ namespace Sage.UI.AppShell
                 else if (element.Name == "Task")
                 {
                     ITask task = factory.CreateTask(element.OuterXml);
-                    nodes.Add(new CatalogTask { Text = task.LongName, IconIndex = -1, Task = task, SubNodes = new List<ICatalogNode>() });
+                    nodes.Add(new CatalogTask { Text = task.LongName, IconIndex = -1, Task = task });
                 }
             }
             return nodes;
@@ -572,7 +572,10 @@ namespace Sage.UI.AppShell
             {
                 TreeNode treeNode = target.Add(node.Text);
                 treeNode.Tag = node;
-                Show(node.SubNodes, treeNode.Nodes);
+                if (node is CatalogFolder)
+                {
+                    Show(((CatalogFolder)node).SubNodes, treeNode.Nodes);
+                }
             }
         }
     }

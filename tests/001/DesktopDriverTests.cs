@@ -343,7 +343,7 @@ namespace Tests.Part001
                     Assert.Equal(new[] { "Support", "Community" }, items.Select(i => i.Text));
                     desktop.Send("ON_BEFORE_EXPAND_WEB_FOLDER_MENU", items[1]);
                     Assert.Equal("Forums", ((IMenuItem)((IParentMenuItem)items[1]).Item(0)).Text);
-                    desktop.Send("ON_WEB_MENU_SELECT", items[0]);
+                    ((ToolStripItem)Ui.Get(items[0], "MenuEntry")).PerformClick();
                     Assert.Equal("Support", desktop.Shell.ContentWindows.TaskForWindowAt(desktop.Shell.ContentWindows.Count - 1).ShortName);
 
                     Assert.Equal("Desktop - Default.dskx", desktop.Shell.Text);

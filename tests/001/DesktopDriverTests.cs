@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -101,10 +102,14 @@ namespace Tests.Part001
                 {
                     desktop.Start();
                     string[] categories = null;
+                    TreeView tree = null;
+                    Control clicked = null;
                     Ui.Answer("NewTemplateForm", form =>
                     {
-                        TreeView tree = Ui.Find<TreeView>(form, "_categoryTree");
+                        tree = Ui.Find<TreeView>(form, "_categoryTree");
                         categories = tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                        Rectangle first = tree.Nodes[0].Bounds;
+                        clicked = tree.Parent.GetChildAtPoint(new Point(tree.Left + first.X + 1, tree.Top + first.Y + 1));
                         tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Projects");
                         Assert.Equal(new object[] { "Project Manager" }, Ui.Find<ListBox>(form, "_templateList").Items.Cast<object>().Select(i => i.ToString()));
                         Ui.Find<TextBox>(form, "_nameTxt").Text = "My Projects";
@@ -112,6 +117,7 @@ namespace Tests.Part001
                     });
                     desktop.Click("NEW_DESKTOP_MENU");
                     Assert.Equal(new[] { "Projects", "Default" }, categories);
+                    Assert.Same(tree, clicked);
                     string created = Path.Combine(Desktop.ConfigurationFolder, "My Projects.dskx");
                     string xml = DesktopConfigProvider.ReadEncryptedDataFromFile(created);
                     Assert.Contains("Project Management", xml);

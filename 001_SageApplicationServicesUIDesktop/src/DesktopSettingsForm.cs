@@ -530,8 +530,9 @@ namespace Sage.ApplicationServices.UI.Desktop
         {
             // Asks only when something changed, the Cancel button was not used, and the user is
             // closing the window. The answer replaces the form's DialogResult, and Yes saves
-            // first.
-            if (this._newDesktopSettingsChanged && !this._userCancelled && ((e as FormClosingEventArgs)?.CloseReason ?? CloseReason.UserClosing) == CloseReason.UserClosing)
+            // first. Mono passes no CloseReason and raises these events when a button sets
+            // DialogResult, before its Click handler; only a window closed otherwise has None.
+            if (this._newDesktopSettingsChanged && !this._userCancelled && ((e as FormClosingEventArgs)?.CloseReason ?? (DialogResult == DialogResult.None ? CloseReason.UserClosing : CloseReason.None)) == CloseReason.UserClosing)
             {
                 DialogResult = MessageBox.Show("You have unsaved changes.  Would you like to save them before closing this window?", "Unsaved Changes", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (DialogResult == DialogResult.Yes)

@@ -209,10 +209,13 @@ namespace Tests.Part001
                     desktop.Start();
                     string current = Path.Combine(Desktop.ConfigurationFolder, "Default.dskx");
                     var shown = new Dictionary<string, string>();
+                    var messages = new List<string>();
+                    Ui.AnswerMessageBox(messages);
                     Ui.Answer("DesktopSettingsForm", form =>
                     {
                         shown["config"] = Ui.Find<TextBox>(form, "_defaultConfigTxt").Text;
                         shown["home"] = Ui.Find<Label>(form, "_homePageDescription").Text;
+                        Ui.Find<CheckBox>(form, "_viewWhatsNewPage").Checked = false;
                         Ui.Find<CheckBox>(form, "_viewWhatsNewPage").Checked = true;
                         Ui.Click(form, "_okBtn");
                     });
@@ -223,8 +226,16 @@ namespace Tests.Part001
                     IKeyedValues window = DataRegistry.CreateKeyedValueSet(DataScope.Global, @"Common Desktop\Settings", "DesktopSettings");
                     Assert.True(window.Contains("DesktopOptionsDialog", "Width"));
                     Assert.Equal("Sage Support", desktop.Shell.ContentWindows.TaskForWindowAt(desktop.Shell.ContentWindows.Count - 1).ShortName);
+                    Assert.Empty(messages);
 
-                    var messages = new List<string>();
+                    // Cancel discards a change without asking; closing the window otherwise asks.
+                    Ui.Answer("DesktopSettingsForm", form =>
+                    {
+                        Ui.Click(form, "_useBlankBtn");
+                        Ui.Click(form, "_cancelBtn");
+                    });
+                    desktop.Click("DESKTOP_SETTINGS_MENU");
+                    Assert.Empty(messages);
                     Ui.Answer("DesktopSettingsForm", form =>
                     {
                         Ui.Click(form, "_useBlankBtn");

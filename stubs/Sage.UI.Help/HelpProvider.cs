@@ -1,5 +1,6 @@
 // Stand-in for the HTML Help provider (Sage.UI.Help); Windows HTML Help is not available, so every
-// help request is written to HelpLog.txt under the stand-in root ("file | topic").
+// help request, F1 on the Parent form included, is written to HelpLog.txt under the stand-in root
+// ("file | topic").
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,7 +24,51 @@ namespace Sage.UI.Help
             container.Add(this);
         }
 
-        public Form Parent { get; set; }
+        private Form _parent;
+
+        /// <summary>
+        /// The form whose F1 key this provider answers (Mono raises no HelpRequested for F1).
+        /// </summary>
+        public Form Parent
+        {
+            get { return _parent; }
+            set
+            {
+                if (_parent != null)
+                {
+                    _parent.KeyDown -= ParentKeyDown;
+                }
+                _parent = value;
+                if (_parent != null)
+                {
+                    _parent.KeyPreview = true;
+                    _parent.KeyDown += ParentKeyDown;
+                }
+            }
+        }
+
+        /// <summary>
+        /// F1 shows the focused control's page from its help file, else the form's topic page from
+        /// the form's help file.
+        /// </summary>
+        private void ParentKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.F1)
+            {
+                return;
+            }
+            Control focused = _parent.ActiveControl ?? _parent;
+            string file, page;
+            _files.TryGetValue(focused, out file);
+            _pages.TryGetValue(focused, out page);
+            if (page == null)
+            {
+                file = null;
+                page = FormHelpTopicPage;
+            }
+            Log(file ?? FormHelpFile, page);
+            e.Handled = true;
+        }
 
         public string FormHelpFile { get; set; }
 

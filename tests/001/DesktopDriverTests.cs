@@ -112,12 +112,16 @@ namespace Tests.Part001
                         clicked = tree.Parent.GetChildAtPoint(new Point(tree.Left + first.X + 1, tree.Top + first.Y + 1));
                         tree.SelectedNode = tree.Nodes.Cast<TreeNode>().Single(n => n.Text == "Projects");
                         Assert.Equal(new object[] { "Project Manager" }, Ui.Find<ListBox>(form, "_templateList").Items.Cast<object>().Select(i => i.ToString()));
-                        Ui.Find<TextBox>(form, "_nameTxt").Text = "My Projects";
+                        TextBox name = Ui.Find<TextBox>(form, "_nameTxt");
+                        name.Focus();
+                        Ui.Call(name, "WndProc", Message.Create(name.Handle, 0x100, (IntPtr)Keys.F1, IntPtr.Zero));
+                        name.Text = "My Projects";
                         Ui.Click(form, "_okBtn");
                     });
                     desktop.Click("NEW_DESKTOP_MENU");
                     Assert.Equal(new[] { "Projects", "Default" }, categories);
                     Assert.Same(tree, clicked);
+                    Assert.EndsWith(" | NewDesktopConfiguration_NameTextBox.htm", File.ReadAllLines(Path.Combine(_root, "HelpLog.txt")).Last());
                     string created = Path.Combine(Desktop.ConfigurationFolder, "My Projects.dskx");
                     string xml = DesktopConfigProvider.ReadEncryptedDataFromFile(created);
                     Assert.Contains("Project Management", xml);

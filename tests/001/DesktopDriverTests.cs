@@ -273,6 +273,10 @@ namespace Tests.Part001
                     Assert.Equal(new[] { "Accounting...", "Reports..." }, Enumerable.Range(0, applications.Count).Select(i => ((IMenuItem)applications.Item(i)).Text));
                     desktop.Send("APPLICATION_HELP_MENU", applications.Item(0));
                     Assert.Contains("Accounting.chm", Messages(l => l.Contains("Accounting.chm")));
+                    desktop.Click("LIVE_CHAT_MENU");
+                    string browser = Path.Combine(_root, "BrowserLog.txt");
+                    Ui.PumpUntil(() => File.Exists(browser), 30);
+                    Assert.Contains("http://chat.example/in-product-live-chat", File.ReadAllLines(browser));
 
                     string lines = null, title = null;
                     Ui.Answer("AboutBox", form =>

@@ -359,9 +359,17 @@ namespace Sage.STO.Core.Reporting
             get { return _exportOptions; }
         }
 
+        /// <summary>
+        /// Whether the export options name a disk file to export to.
+        /// </summary>
+        internal bool HasExportDestination
+        {
+            get { return _exportOptions.DestinationType == ExportDestinationType.DiskFile && !String.IsNullOrEmpty(_exportOptions.DiskFileName); }
+        }
+
         public void Export(bool prompt)
         {
-            if (_exportOptions.DestinationType != ExportDestinationType.DiskFile || String.IsNullOrEmpty(_exportOptions.DiskFileName))
+            if (!HasExportDestination)
             {
                 throw new InvalidOperationException("No export destination file is set.");
             }

@@ -148,14 +148,14 @@ namespace Sage_STO_Core
         /// </summary>
         public void ExportReport()
         {
-            IExportOptions options = _report.ExportOptions;
-            if (options.DestinationType != ExportDestinationType.DiskFile || String.IsNullOrEmpty(options.DiskFileName))
+            Report report = (Report)_report;
+            if (!report.HasExportDestination)
             {
                 using (SaveFileDialog dialog = new SaveFileDialog())
                 {
                     if (dialog.ShowDialog(this) == DialogResult.OK)
                     {
-                        File.WriteAllText(dialog.FileName, ((Report)_report).Render());
+                        File.WriteAllText(dialog.FileName, report.Render());
                     }
                 }
                 return;

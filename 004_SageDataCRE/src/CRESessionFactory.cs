@@ -11,34 +11,39 @@ namespace Sage.Data.CRE
 		/// <summary>
 		/// Returns the session cached in the session working set, creating and caching one the
 		/// first time, with core and system connections already set. Suite is assigned again on
-		/// every call. The working set is not disposed if creating the session throws.
+		/// every call.
 		/// </summary>
 		public static CRESession GetCRESession()
 		{
 			WorkingSet workingSet = new WorkingSet();
-
-			CRESession session = null;
-			if (workingSet.Contains(Constants.Session, WorkingSetScope.Session))
+			try
 			{
-				session = workingSet.GetValue(Constants.Session, WorkingSetScope.Session) as CRESession;
+				CRESession session = null;
+				if (workingSet.Contains(Constants.Session, WorkingSetScope.Session))
+				{
+					session = workingSet.GetValue(Constants.Session, WorkingSetScope.Session) as CRESession;
+				}
+				if (!workingSet.Contains(ConnectionResources.MetaDataLoadInstructions, WorkingSetScope.Session))
+				{
+					workingSet.AddValue(ConnectionResources.MetaDataLoadInstructions, ConnectionResources.TimberlineOffice, WorkingSetScope.Session);
+				}
+
+				if (session == null)
+				{
+					session = new CRESession();
+					ConnectionProvider.EstablishCoreConnection(session);
+					ConnectionProvider.EstablishSystemConnection(session);
+
+					workingSet.AddValue(Constants.Session, session, WorkingSetScope.Session);
+				}
+
+                session.Suite = ConnectionResources.STOSuite;
+				return session;
 			}
-			if (!workingSet.Contains(ConnectionResources.MetaDataLoadInstructions, WorkingSetScope.Session))
+			finally
 			{
-				workingSet.AddValue(ConnectionResources.MetaDataLoadInstructions, ConnectionResources.TimberlineOffice, WorkingSetScope.Session);
+				workingSet.Dispose();
 			}
-
-			if (session == null)
-			{
-				session = new CRESession();
-				ConnectionProvider.EstablishCoreConnection(session);
-				ConnectionProvider.EstablishSystemConnection(session);
-
-				workingSet.AddValue(Constants.Session, session, WorkingSetScope.Session);
-			}
-
-            session.Suite = ConnectionResources.STOSuite;
-			workingSet.Dispose();
-			return session;
 		}
 
 		#region ISessionFactory Members

@@ -51,8 +51,7 @@ namespace Sage.Data.CRE
                             foreach (Connect.Internal.CompanyList.DataFolderHintPathRow hintPathRow in
                                 dataFolderRow.GetDataFolderHintPathRows())
                             {
-                                // DataFolderHintPathId is not read from the file, so loaded hint
-                                // paths always have a null id.
+                                // The row carries the hint path id that WriteList stored.
                                 company.DataFolders.Add(new DataFolderHintPath(hintPathRow));
                             }
                         }
@@ -70,16 +69,28 @@ namespace Sage.Data.CRE
         /// <summary>
         /// Waits, polling every 10 ms, until no lock file exists, and then creates one. There is no
         /// timeout, so a lock file left behind by a process that crashed blocks this call forever.
-        /// The check and the create are separate steps, so two processes can both pass the check.
         /// </summary>
         public void Lock()
         {
             string path = Path.Combine(Configuration.Paths.ConfigFolder, _fileNameLock);
-            while (File.Exists(path))
+            bool created = false;
+            while (!created)
             {
-                Thread.Sleep(10);
+                while (File.Exists(path))
+                {
+                    Thread.Sleep(10);
+                }
+                try
+                {
+                    // CreateNew fails when another process made the file since the check; then
+                    // this one waits again.
+                    File.Open(path, FileMode.CreateNew).Close();
+                    created = true;
+                }
+                catch (IOException) when (File.Exists(path))
+                {
+                }
             }
-            File.Create(path).Close();
             myLock = true;
         }
 
@@ -119,13 +130,12 @@ namespace Sage.Data.CRE
 
                 foreach (DataFolderHintPath hintPath in company.DataFolders)
                 {
-                    list.DataFolderHintPath.AddDataFolderHintPathRow(hintPath.DataFolderPath, hintPath.Description,
+                    list.DataFolderHintPath.AddDataFolderHintPathRow(hintPath.DataFolderHintPathId, hintPath.DataFolderPath, hintPath.Description,
                         hintPath.DataFolderType, hintPath.Hide, dataFolderRow);
                 }
             }
 
             // The file is written without a schema, and GetList infers the schema again on read.
-            // The hint path id is not written.
             list.WriteXml(path, XmlWriteMode.IgnoreSchema);
         }
 
@@ -185,10 +195,9 @@ namespace Sage.Data.CRE
 
         internal Company AddCompany(Connect.Internal.CompanyList.CompanyRow companyRow)
         {
-            // The empty Company is added before the id and name are set. A null name matches any
-            // earlier company whose name is still null, so this relies on each company being
-            // filled in before the next one is added.
-            Company newCompany = AddCompany(new Company());
+            // The id and name are set before the company is added, so a name already in the list
+            // gives the earlier company.
+            Company newCompany = new Company();
 
             if (newCompany != null && companyRow != null)
             {
@@ -196,7 +205,7 @@ namespace Sage.Data.CRE
                 newCompany.CompanyName = companyRow.CompanyName;
             }
 
-            return newCompany;
+            return AddCompany(newCompany);
         }
 
         /// <summary>

@@ -149,16 +149,18 @@ namespace Sage.Data.CRE
                 }
                 else
                 {
-                    if (newCompany == null)
+                    // A new name that differs only in case finds the original company itself.
+                    if (newCompany == null || newCompany == originalCompany)
                     {
                         originalCompany.CompanyName = newCompanyName;
                     }
                     else
                     {
-                        // Moving the only path leaves the original company with no folders, and it
-                        // is still written to the file. Remove would have dropped it.
+                        // Moving the only path leaves the original company with no folders, so
+                        // it is dropped from the list.
                         originalCompany.DataFolders.Remove(hintPath);
                         newCompany.DataFolders.Add(hintPath);
+                        companyList.Companies.Remove(originalCompany);
                     }
                 }
 
@@ -417,9 +419,8 @@ namespace Sage.Data.CRE
             foreach (Company company in companyList.Companies)
             {
                 // Trimming happens before the rows are built, so the table holds the trimmed
-                // names. Writing it back runs GetList and WriteDataFolders as separate steps, and
-                // that write drops every row filtered out below, including hidden folders when
-                // HideHidden is used.
+                // names. The whole list is written back, not the filtered table, so no folder
+                // is lost.
                 if (company.CompanyName.StartsWith(" ") || company.CompanyName.EndsWith(" "))
                 {
                     dataChanged = true;
@@ -440,7 +441,15 @@ namespace Sage.Data.CRE
 
             if (dataChanged)
             {
-                WriteDataFolders(dataTable);
+                companyList.Lock();
+                try
+                {
+                    companyList.WriteList();
+                }
+                finally
+                {
+                    companyList.Unlock();
+                }
             }
 
             return dataTable;

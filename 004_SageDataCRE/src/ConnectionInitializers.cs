@@ -23,7 +23,7 @@ namespace Sage.Data.CRE
 
         /// <summary>
         /// Initializes the core configuration resource or the company data folder, depending on the
-        /// specified connection type. Errors are logged.
+        /// specified connection type. Errors are logged and thrown again.
         /// </summary>
         /// <param name="session"></param>
         /// <param name="connectionType"></param>
@@ -49,6 +49,7 @@ namespace Sage.Data.CRE
             catch (Exception e)
             {
                 Sage.Diagnostics.EventLogger.LogException(e);
+                throw;
             }
         }
     }

@@ -18,12 +18,13 @@ namespace Sage.Data.CRE
         }
 
         /// <summary>
-        /// A null row gives an empty hint path. The id is never set from the row.
+        /// A null row gives an empty hint path.
         /// </summary>
         internal DataFolderHintPath(Connect.Internal.CompanyList.DataFolderHintPathRow hintPathRow)
         {
             if (hintPathRow != null)
             {
+                _dataFolderHintPathId = hintPathRow.DataFolderHintPathId;
                 _dataFolderPath = hintPathRow.DataFolderPath;
                 _cachedDescription = hintPathRow.Description;
                 _cachedDataFolderType = hintPathRow.DataFolderType;

@@ -43,9 +43,12 @@ namespace Tests.Part004
             Assert.Null(Find("Moved"));
 
             DataTable table = CompanyListManager.GetDataFolders(CompanyListManager.HiddenState.ShowHidden);
-            table.Rows.Cast<DataRow>().Single(r => (string)r["CompanyName"] == "Renamed")["DataFolderDescription"] = "bulk";
+            DataRow row = table.Rows.Cast<DataRow>().Single(r => (string)r["CompanyName"] == "Renamed");
+            row["DataFolderDescription"] = "bulk";
+            row["DataFolderHintPathId"] = "hint-1";
             CompanyListManager.WriteDataFolders(table);
             Assert.Equal("bulk", Find("Renamed").DataFolders.Single().Description);
+            Assert.Equal("hint-1", Find("Renamed").DataFolders.Single().DataFolderHintPathId);
         }
 
         [Fact]
@@ -66,6 +69,8 @@ namespace Tests.Part004
             Func<CompanyListManager.HiddenState, string[]> paths = state => CompanyListManager.GetDataFolders(state).Rows
                 .Cast<DataRow>().Where(r => (string)r["CompanyId"] == id).Select(r => (string)r["DataFolderPath"]).ToArray();
             Assert.Equal(new[] { a + "\\", b + "\\" }, paths(CompanyListManager.HiddenState.ShowHidden));
+            // A name with spaces is trimmed and written back without losing the filtered-out folders.
+            CompanyListManager.AddNewCompanyAndPath("Spaced Co ", TestRoot.NewFolder("qs"), "", 0);
             Assert.Equal(new[] { a + "\\" }, paths(CompanyListManager.HiddenState.HideHidden));
             Assert.Equal(new[] { b + "\\" }, paths(CompanyListManager.HiddenState.ShowOnlyHidden));
         }
@@ -78,6 +83,13 @@ namespace Tests.Part004
             CompanyListManager.AddNewCompanyAndPath("Owner Two", a, "", 0);
             Assert.Null(Find("Owner One"));
             Assert.Equal(a + "\\", Find("Owner Two").DataFolders.Single().DataFolderPath);
+
+            // Moving a company's only folder to another company drops the emptied company.
+            string b = TestRoot.NewFolder("two");
+            CompanyListManager.AddNewCompanyAndPath("Owner One", b, "", 0);
+            CompanyListManager.RenameCompany("Owner One", "Owner Two", b);
+            Assert.Null(Find("Owner One"));
+            Assert.Equal(2, Find("Owner Two").DataFolders.Count);
         }
 
         [Fact]

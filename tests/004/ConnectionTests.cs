@@ -68,6 +68,7 @@ namespace Tests.Part004
             Directory.Delete(folder, true);
             ConnectionException e = Assert.Throws<ConnectionException>(() => ConnectionProvider.TestConnections(session));
             Assert.Equal(ConnectionException.ConnectionType.CompanyDataFolderConnection, e.connectionType);
+            Assert.Throws<DirectoryNotFoundException>(() => ConnectionProvider.EstablishCompanyConnections(new CRESession { CompanyDataFolder = folder }));
         }
     }
 }

@@ -106,16 +106,18 @@ namespace Sage.Data.CRE.Connect.Internal
         {
             public DataFolderHintPathDataTable() : base("DataFolderHintPath", b => new DataFolderHintPathRow(b))
             {
+                Columns.Add("DataFolderHintPathId", typeof(string));
                 Columns.Add("DataFolderPath", typeof(string));
                 Columns.Add("Description", typeof(string));
                 Columns.Add("DataFolderType", typeof(int));
                 Columns.Add("Hide", typeof(bool));
             }
 
-            public DataFolderHintPathRow AddDataFolderHintPathRow(string DataFolderPath, string Description, int DataFolderType,
+            public DataFolderHintPathRow AddDataFolderHintPathRow(string DataFolderHintPathId, string DataFolderPath, string Description, int DataFolderType,
                 bool Hide, DataFoldersRow parentDataFoldersRowByDataFolders_DataFolderHintPath)
             {
                 DataFolderHintPathRow row = NewTypedRow();
+                row["DataFolderHintPathId"] = DataFolderHintPathId;
                 row["DataFolderPath"] = DataFolderPath;
                 row["Description"] = Description;
                 row["DataFolderType"] = DataFolderType;
@@ -162,6 +164,8 @@ namespace Sage.Data.CRE.Connect.Internal
         public class DataFolderHintPathRow : DataRow
         {
             internal DataFolderHintPathRow(DataRowBuilder builder) : base(builder) { }
+
+            public string DataFolderHintPathId { get { return (string)Value(this, "DataFolderHintPathId"); } }
 
             public string DataFolderPath { get { return (string)Value(this, "DataFolderPath"); } }
 

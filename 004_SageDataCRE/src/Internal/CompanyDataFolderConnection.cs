@@ -25,7 +25,7 @@ namespace Sage.Data.CRE.Internal
 		{
 			// Same rebuild check as the core initializer, but inside the session's company data
 			// folder. This depends on CompanyDataFolder being resolved beforehand. Errors are
-			// logged, not thrown.
+			// logged and thrown again.
 			try
 			{
 				string configPath = session.CompanyDataFolder;
@@ -48,6 +48,7 @@ namespace Sage.Data.CRE.Internal
 			catch (Exception e)
 			{
 				EventLogger.LogException(e);
+				throw;
 			}
 		}
 		#endregion

@@ -26,7 +26,7 @@ namespace Sage.Data.CRE.Internal
         {
             // Recreates the query file when either MASTER.QYM or the PVData\MASTER_QYM folder is
             // missing. Both are deleted first so the pair is always rebuilt together. Failures are
-            // only logged.
+            // logged and thrown again.
             try
             {
                 string configPath = PathRegistrar.ResolveUrl("tspath://accounting.applicationdata/accounting/global");
@@ -49,6 +49,7 @@ namespace Sage.Data.CRE.Internal
             catch (Exception e)
             {
                 EventLogger.LogException(e);
+                throw;
             }
         }
 

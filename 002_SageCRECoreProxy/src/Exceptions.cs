@@ -15,7 +15,10 @@ namespace Sage.CRE.CoreProxy
         static internal void ThrowFaultException(Exception exception, string strSourceObjectGUID, params object[] parameters)
         {
             string strTopLevelParentGUID = ServiceObjectHierarchy.FindTopLevelParent(strSourceObjectGUID);
-            _dictTopLevelObjectLastErrorTextDictionary[strTopLevelParentGUID] = exception.Message;
+            lock (_dictTopLevelObjectLastErrorTextDictionary)
+            {
+                _dictTopLevelObjectLastErrorTextDictionary[strTopLevelParentGUID] = exception.Message;
+            }
 
             // Write the exception and parameters to the Event Log.
             string strErrorMessage = exception.Message + "\n\nParameters:";
@@ -25,9 +28,11 @@ namespace Sage.CRE.CoreProxy
                 strErrorMessage += "\n" + (item != null ? item.ToString() : "null");
             }
             strErrorMessage += "\n\nStack:\n" + exception.StackTrace;
-            System.Diagnostics.EventLog eventlogAccessState = new System.Diagnostics.EventLog("Sage");
-            eventlogAccessState.Source = "Core Proxy Service";
-            eventlogAccessState.WriteEntry(strErrorMessage, System.Diagnostics.EventLogEntryType.Error);
+            using (System.Diagnostics.EventLog eventlogAccessState = new System.Diagnostics.EventLog("Sage"))
+            {
+                eventlogAccessState.Source = "Core Proxy Service";
+                eventlogAccessState.WriteEntry(strErrorMessage, System.Diagnostics.EventLogEntryType.Error);
+            }
             // The client gets only the message; parameters and stack stay in the event log.
             throw new System.ServiceModel.FaultException(exception.Message);
         }
@@ -38,13 +43,16 @@ namespace Sage.CRE.CoreProxy
         /// </summary>
         static internal string GetLastErrorText(string strTopLevelParentGUID)
         {
-            if(_dictTopLevelObjectLastErrorTextDictionary.ContainsKey(strTopLevelParentGUID))
+            lock (_dictTopLevelObjectLastErrorTextDictionary)
             {
-                return _dictTopLevelObjectLastErrorTextDictionary[strTopLevelParentGUID];
-            }
-            else
-            {
-                return null;
+                if(_dictTopLevelObjectLastErrorTextDictionary.ContainsKey(strTopLevelParentGUID))
+                {
+                    return _dictTopLevelObjectLastErrorTextDictionary[strTopLevelParentGUID];
+                }
+                else
+                {
+                    return null;
+                }
             }
         }
     }

@@ -114,8 +114,10 @@ namespace Sage.CRE.CoreProxy {
                 var iTransactionID = (int)message.WParam;
                 // The indexer throws KeyNotFoundException when WParam is not an ID that
                 // SendTransaction registered.
-                var transaction = MessagingFormTransactionDictionary[iTransactionID];
-                transaction.oResult = frmReport;
+                lock(_lock) {
+                    var transaction = MessagingFormTransactionDictionary[iTransactionID];
+                    transaction.oResult = frmReport;
+                }
 
                 // Increment global number of report forms open
                 ProxyInformation.GlobalNumberReportFormsOpen++;
@@ -128,8 +130,10 @@ namespace Sage.CRE.CoreProxy {
 
                 // Set result
                 var iTransactionID = (int)message.WParam;
-                var transaction = MessagingFormTransactionDictionary[iTransactionID];
-                transaction.oResult = frm;
+                lock(_lock) {
+                    var transaction = MessagingFormTransactionDictionary[iTransactionID];
+                    transaction.oResult = frm;
+                }
             }
             else if(message.Msg == ShutDownProxyMessage) {
 

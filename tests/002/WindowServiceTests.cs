@@ -39,7 +39,7 @@ namespace Tests.Part002
             forms.SetReport(formGuid, report);
             Assert.Equal(report, forms.GetReport(formGuid));
             Assert.Equal("Print Preview - Sales by Region", ProxyUi.OnUi(form, () => form.Text));
-            forms.SetTitleText(formGuid, "Sales preview");
+            forms.SetTitleText(formGuid, "Sales\\Region preview");
             forms.SetReportSource(formGuid);
             forms.AddEmailAddress(formGuid, "first@example.com");
             forms.SetEmailBodyText(formGuid, "Attached.");
@@ -47,7 +47,7 @@ namespace Tests.Part002
             Assert.True(forms.GetShowEmailPDFButton(formGuid));
 
             var viewer = (ReportUserControl)form.Controls["ctlReportUserControl"];
-            Assert.Equal("Sales preview", ProxyUi.OnUi(form, () => form.Text));
+            Assert.Equal("Sales\\Region preview", ProxyUi.OnUi(form, () => form.Text));
             Assert.Equal(1, viewer.CurrentPageNumber);
             Assert.Equal(3, viewer.LastPageNumber);
 
@@ -66,9 +66,9 @@ namespace Tests.Part002
             string mail = Directory.GetDirectories(Stubs.StandInRoot.SubFolder("MailDrop")).Except(before).Single();
             string message = File.ReadAllText(Path.Combine(mail, "message.txt"));
             Assert.Contains("To: first@example.com", message);
-            Assert.Contains("Subject: Sales preview", message);
+            Assert.Contains("Subject: Sales\\Region preview", message);
             Assert.Contains("Attached.", message);
-            Assert.StartsWith("Sales by Region", File.ReadAllText(Path.Combine(mail, "Sales preview.pdf")));
+            Assert.StartsWith("Sales by Region", File.ReadAllText(Path.Combine(mail, "SalesRegion preview.pdf")));
 
             forms.Close(formGuid);
             Assert.True(form.IsDisposed);

@@ -267,9 +267,9 @@ namespace Sage.CRE.CoreProxy.Reporting {
             try {
                 EmailSubjectText = GetEmailSubjectText();
                 // Path.GetTempPath ends with a separator, so "Sales" becomes "<temp>\Sales.pdf".
-                // Only '/' is stripped from the subject; every other character stays in the file
-                // name.
-                EmailAttachmentFilename = Path.GetTempPath() + EmailSubjectText.Replace("/", "") + ".pdf";
+                // Characters that a file name cannot hold are stripped from the subject, so
+                // "A/B: C" becomes "AB C".
+                EmailAttachmentFilename = Path.GetTempPath() + string.Concat(EmailSubjectText.Split((new string(Path.GetInvalidFileNameChars()) + "\\/:*?\"<>|").ToCharArray())) + ".pdf";
 
                 var eoOptions = this.Report.ExportOptions;
                 eoOptions.DestinationType = ExportDestinationType.DiskFile;

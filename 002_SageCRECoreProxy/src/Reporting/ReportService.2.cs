@@ -57,8 +57,8 @@ namespace Sage.CRE.CoreProxy.Reporting
 
         /// <summary>
         /// Removes one caller's hold and returns the count left. A report that was never counted
-        /// returns 0 and its entry is not created. Entries stay in the dictionary even after the
-        /// count reaches 0.
+        /// returns 0 and its entry is not created. An entry whose count reaches 0 is removed, so
+        /// the released report is not kept alive.
         /// </summary>
         public static int DecrementUsageCount(IReport report)
         {
@@ -67,8 +67,11 @@ namespace Sage.CRE.CoreProxy.Reporting
                 if (!NumberReportUsagesDictionary.ContainsKey(report))
                     return (0);
                 NumberReportUsagesDictionary[report] = NumberReportUsagesDictionary[report] - 1;
+                int iCount = NumberReportUsagesDictionary[report];
+                if (iCount == 0)
+                    NumberReportUsagesDictionary.Remove(report);
 
-                return NumberReportUsagesDictionary[report];
+                return iCount;
             }
         }
 

@@ -295,7 +295,21 @@ namespace UpgradeCrystalReports
             UpgradeCompleted += new UpgradeCompletedEventHandler(FinishCheckCrystalReports);
             // Each file is tried 5 times, and the preamble and successes are shown, but the final
             // successful count is not, since the finish handler prints its own totals.
-            UpgradeCrystalReports(GetReportFilenames(), 5, true, true, false);
+            try
+            {
+                UpgradeCrystalReports(GetReportFilenames(), 5, true, true, false);
+            }
+            catch (Exception exc)
+            {
+                // A folder that cannot be read ends the check before it starts: the settings
+                // changed above are put back.
+                UpgradeCompleted = null;
+                OverwriteReportFiles = _bOldOverwriteReportFiles;
+                _log.SilentMode = false;
+                buttonCheckReports.Enabled = true;
+                MessageBox.Show(string.Format("You cannot run the Upgrade Crystal Reports tool at this time. Correct the following problem and then run this tool again. \n\n{0}",
+                        exc.Message), this.Text);
+            }
         }
 
         /// <summary>
@@ -407,7 +421,17 @@ namespace UpgradeCrystalReports
             _log.SilentMode = false;
             this.Opacity = 0.0;                       //  No, we don't want to see the form
             UpgradeCompleted += new UpgradeCompletedEventHandler(FinishSilentUpgradeCrystalReports);
-            UpgradeCrystalReports(GetReportFilenames(), 5, true, true, false);
+            try
+            {
+                UpgradeCrystalReports(GetReportFilenames(), 5, true, true, false);
+            }
+            catch (Exception exc)
+            {
+                // A folder that cannot be read ends the silent run, as a finished one does.
+                MessageBox.Show(string.Format("You cannot run the Upgrade Crystal Reports tool at this time. Correct the following problem and then run this tool again. \n\n{0}",
+                        exc.Message), this.Text);
+                Close();
+            }
         }
 
         /// <summary>
@@ -559,7 +583,17 @@ namespace UpgradeCrystalReports
         {
             // Put the version 13 U2LTS.DLL in place
             if (InitializeUpgradeEnvironment() == false)
+            {
+                // Nothing is processed, but the completion handlers still run, so a silent run
+                // closes and a check puts its settings back.
+                _statistics = new CrystalReportsStatistics();
+                if (UpgradeCompleted != null)
+                {
+                    UpgradeCompleted();
+                    UpgradeCompleted = null;
+                }
                 return;
+            }
 
             _cursorOld = Cursor.Current;
             Cursor.Current = Cursors.WaitCursor;
@@ -612,11 +646,13 @@ namespace UpgradeCrystalReports
 
                             ICrystalReportUpgrader reportUpgrader = factory.CreateCrystalReportUpgrader(pm);
 
-                            // If the helper process cannot be started, the delegate returns true,
-                            // so the file is neither counted as an error nor given statistics or
-                            // log entries.
+                            // If the helper process cannot be started, the file is counted as an
+                            // error, with no statistics or log entries.
                             if (!pm.EnsureProxyRunning()) // error handling
-                                return true;
+                            {
+                                lock (_lock) _nNumberErrors++;
+                                return false;
+                            }
 
                             bool bUpgraded = reportUpgrader.UpgradeCrystalReport(strInnerReportFilename,
                                 OverwriteReportFiles, nNumberTries);
@@ -679,6 +715,13 @@ namespace UpgradeCrystalReports
                 foreach (Task<bool> task in _taskList)
                     if (task.IsCompleted)
                     {
+                        // A task that threw is counted as an error, and its message is logged.
+                        if (task.IsFaulted)
+                        {
+                            lock (_lock) _nNumberErrors++;
+                            _logBroadcaster.WriteLine(String.Format("Exception error encountered:  '{0}'",
+                                task.Exception.InnerException.Message), true, System.Drawing.Color.Red);
+                        }
                         _taskList.Remove(task);
                         done = true;
                         task.Dispose();
@@ -1006,6 +1049,7 @@ namespace UpgradeCrystalReports
                 }
                 catch (Exception)
                 {
+                    bLoginSuccess = false;
                     MessageBox.Show("Unable to create a database connection.",
                                 this.Text,
                                 MessageBoxButtons.OK);

@@ -143,6 +143,17 @@ namespace Tests.Part003
                 Assert.Contains("(successfully processed + loaded but encountered an error):  3", results);
                 Assert.Equal(sales, File.ReadAllText(Path.Combine(folder, "Sales.rpt")));
                 Assert.Equal("11.5", Version(Path.Combine(folder, "Sub", "Customers.rpt")));
+
+                // Without the shared copy of the function library the check cannot start; it ends
+                // and can be run again.
+                string shared = Path.Combine(Sage.Configuration.Paths.SharedFolder, "U2LTS.dll");
+                File.Move(shared, shared + ".gone");
+                var messages = new List<string>();
+                Ui.AnswerMessageBox(messages);
+                Ui.Call(form, "buttonCheckReports_Click", null, EventArgs.Empty);
+                File.Move(shared + ".gone", shared);
+                Assert.Equal("The file " + shared + " cannot be accessed.", messages.Single());
+                Assert.True(Ui.Find<Button>(form, "buttonCheckReports").Enabled);
                 form.Close();
             });
         }
@@ -172,6 +183,12 @@ namespace Tests.Part003
                 string folder = ReportsFolder(false);
                 Main("/u\"" + folder + "\"");
                 Assert.Equal("13.0", Version(Path.Combine(folder, "Sub", "Customers.rpt")));
+
+                // A folder that does not exist is reported, and the run ends.
+                var messages = new List<string>();
+                Ui.AnswerMessageBox(messages);
+                Main("/u" + Path.Combine(folder, "Missing"));
+                Assert.Contains("Missing", messages.Single());
 
                 var usage = new List<string>();
                 foreach (string args in new[] { "/u", "/?" })

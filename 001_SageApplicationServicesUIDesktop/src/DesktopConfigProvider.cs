@@ -309,12 +309,13 @@ namespace Sage.ApplicationServices.UI.Desktop
 
         public void LoadConfiguration(string fileName, string saveFileName)
         {
+            string readEncrypedData = null;
             try
             {
                 // ReadEncryptedDataFromFile will execute within a try block.
                 // Exceptions (including FileNotFoundException) will be handled
                 // below.  Otherwise, it will return a decrypted string.
-                string readEncrypedData = ReadEncryptedDataFromFile(fileName);
+                readEncrypedData = ReadEncryptedDataFromFile(fileName);
                 string updatedConfigText = ProcessLoadedConfig(fileName, readEncrypedData);
 
                 updatedConfigText = ProcessSecondaryStartup(updatedConfigText);
@@ -327,10 +328,11 @@ namespace Sage.ApplicationServices.UI.Desktop
                     SaveDesktop(saveFileName);
                 }
             }
-            catch (Exception)
+            catch (Exception e) when (readEncrypedData == null || e is XmlException)
             {
                 // In the case where the config file is not encoded (earlier versions or created manually),
-                // this will process a non-encoded file.
+                // this will process a non-encoded file: it does not decrypt, or decrypts to text that is
+                // not XML. Any other error reaches the caller.
 
                 string readUnEncrypedData = DesktopConfigProvider.ReadUnEncryptedDataFromFile(fileName);
                 string updatedConfigText = ProcessLoadedConfig(fileName, readUnEncrypedData);
@@ -387,13 +389,13 @@ namespace Sage.ApplicationServices.UI.Desktop
                     _isSageGroupNameChanged = true;
                 }
 
-                if (startNode.Attributes.GetNamedItem(SHORT_NAME_ATTRIBUTE).Value.Contains("www.vendor-home"))
+                if (startNode.Attributes.GetNamedItem(SHORT_NAME_ATTRIBUTE)?.Value.Contains("www.vendor-home") == true)
                 {
                     startNode.Attributes[SHORT_NAME_ATTRIBUTE].Value = "Sage Home Page";
                     _isSageGroupNameChanged = true;
                 }
 
-                if (startNode.Attributes.GetNamedItem("LongName").Value.Contains("www.vendor-home"))
+                if (startNode.Attributes.GetNamedItem("LongName")?.Value.Contains("www.vendor-home") == true)
                 {
                     startNode.Attributes["LongName"].Value = "Sage Home Page";
                     _isSageGroupNameChanged = true;
@@ -586,13 +588,13 @@ namespace Sage.ApplicationServices.UI.Desktop
                     _isSageGroupNameChanged = true;
                 }
 
-                if (startNode.Attributes.GetNamedItem(SHORT_NAME_ATTRIBUTE).Value.Contains("www.vendor-home"))
+                if (startNode.Attributes.GetNamedItem(SHORT_NAME_ATTRIBUTE)?.Value.Contains("www.vendor-home") == true)
                 {
                     startNode.Attributes[SHORT_NAME_ATTRIBUTE].Value = "Sage Home Page";
                     _isSageGroupNameChanged = true;
                 }
 
-                if (startNode.Attributes.GetNamedItem("LongName").Value.Contains("www.vendor-home"))
+                if (startNode.Attributes.GetNamedItem("LongName")?.Value.Contains("www.vendor-home") == true)
                 {
                     startNode.Attributes["LongName"].Value = "Sage Home Page";
                     _isSageGroupNameChanged = true;
@@ -709,7 +711,7 @@ namespace Sage.ApplicationServices.UI.Desktop
                 if (shortNameValue.Equals(shortName))
                 {
                     xmlTask.Attributes["URL"].Value = url;
-                    strXMLTaskConfiguration = taskDocument.OuterXml;
+                    strXMLTaskConfiguration = objXMLTaskDoument.OuterXml;
                     _updatedConfigContent = strXMLTaskConfiguration;
                 }
             }
@@ -721,7 +723,7 @@ namespace Sage.ApplicationServices.UI.Desktop
             String strXMLTaskConfiguration = String.Empty;
             System.Xml.XmlNode xmlTasks = taskDocument.SelectSingleNode("//Tasks");
             XmlDocumentBuilder docBuilder = new Sage.Xml.XmlDocumentBuilder(taskDocument);
-            System.Xml.XmlNode xmlGroup = taskDocument.SelectSingleNode("//Tasks/Group");
+            System.Xml.XmlNode xmlGroup = taskDocument.SelectSingleNode("//Tasks/Group[contains(@Name, 'Web Resource')]");
             System.Xml.XmlNode taskNode = taskDocument.CreateElement("Task");
             docBuilder.AddAttribute(taskNode, "ActivationType", "DOT_NET");
             docBuilder.AddAttribute(taskNode, "Assembly", "tsShellTasks");
@@ -743,7 +745,6 @@ namespace Sage.ApplicationServices.UI.Desktop
 
             taskNode.AppendChild(taskInfoNode);
             xmlGroup.AppendChild(taskNode);
-            xmlTasks.AppendChild(xmlGroup);
 
             strXMLTaskConfiguration = taskDocument.OuterXml;
             _updatedConfigContent = strXMLTaskConfiguration;
@@ -871,7 +872,7 @@ namespace Sage.ApplicationServices.UI.Desktop
                 }
             }
 
-            strTaskConfiguration = objXMLTaskDoument.OuterXml;
+            strTaskConfiguration = taskDocument.OuterXml;
             _updatedConfigContent = strTaskConfiguration;
 
             return strTaskConfiguration;
@@ -1124,6 +1125,8 @@ namespace Sage.ApplicationServices.UI.Desktop
                 if (newUpdates)
                 {
                     _updatedConfigContent = configContents;
+                    // The save writes the task bar's state, so the updated content is loaded first.
+                    this.LoadFromXml(configContents);
                     if (File.Exists(fileName) && (File.GetAttributes(fileName) & FileAttributes.ReadOnly) != 0)
                     {
                         MessageBox.Show(
@@ -1134,8 +1137,10 @@ namespace Sage.ApplicationServices.UI.Desktop
 
                         this.SaveDesktop();
                     }
-
-                    this.SaveDesktop(fileName);
+                    else
+                    {
+                        this.SaveDesktop(fileName);
+                    }
                 }
             }
 
@@ -1216,7 +1221,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 
             data = Crypto(data, EncryptionAction.Decrypt);
 
-            return Encoding.ASCII.GetString(data, 0, data.Length);
+            return Encoding.UTF8.GetString(data, 0, data.Length);
         }
 
         //
@@ -1239,9 +1244,9 @@ namespace Sage.ApplicationServices.UI.Desktop
         // 
         public static void WriteEncryptedDataToFile(string path, string filedata)
         {
-            byte[] data = new byte[filedata.Length];
+            byte[] data = new byte[Encoding.UTF8.GetByteCount(filedata)];
 
-            int i = Encoding.ASCII.GetBytes(filedata.ToCharArray(), 0, filedata.Length, data, 0);
+            int i = Encoding.UTF8.GetBytes(filedata.ToCharArray(), 0, filedata.Length, data, 0);
             data = Crypto(data, EncryptionAction.Encrypt);
 
             FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);

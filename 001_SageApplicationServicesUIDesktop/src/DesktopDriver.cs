@@ -595,10 +595,11 @@ namespace Sage.ApplicationServices.UI.Desktop
 						{   
 							string appName =  XmlHelper.GetRequiredAttribute(nVS, APPNAME);
 							// _applicationHelpMap is set to null at the end of AddDesktopToolBar,
-							// which runs before this method during Initialize.
-							if (_applicationHelpMap != null)
+							// which runs before this method during Initialize, so the combo's
+							// choices, which hold the map's names, are asked instead.
+							if (AssistSourcetools != null)
 							{
-								if (_applicationHelpMap.Contains(appName))
+								if (AssistSourcetools.ChoiceList.Contains(appName))
 								{
 									AssistSourcetools.TextBoxValue = appName;
 								}
@@ -851,8 +852,8 @@ namespace Sage.ApplicationServices.UI.Desktop
 			if (descriptor.MessageId == "SHOW_HELP") 
 			{
 				// The first attribute of a Params element is taken as the file name and the next
-				// one as the help topic ID. Attribute order matters, not attribute names. When
-				// several Params elements appear, the last one wins.
+				// one, if any, as the help topic ID. Attribute order matters, not attribute names.
+				// When several Params elements appear, the last one wins.
 				while(reader.Read())
 				{
 					if (reader.Name.Equals("Params"))
@@ -860,8 +861,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 						if (reader.MoveToFirstAttribute())
 						{
 							fileName = reader.Value;
-							reader.MoveToNextAttribute();
-							helpTopicID = reader.Value;
+							helpTopicID = reader.MoveToNextAttribute() ? reader.Value : string.Empty;
 						}
 					}
 				} 
@@ -983,8 +983,9 @@ namespace Sage.ApplicationServices.UI.Desktop
 		private void DoQuickSearch()
 		{
 			string search = quickSearchtools.TextBoxValue;
-			// Each searched term is added to the combo's choice list once.
-			if (!quickSearchtools.ChoiceList.Contains(search))
+			// Each searched term is added to the combo's choice list once; an empty box or the
+			// placeholder prompt is not a term.
+			if (search.Length > 0 && !search.Equals(Strings.QuickSearchText) && !quickSearchtools.ChoiceList.Contains(search))
 			{
 				quickSearchtools.Add(search);
 			}
@@ -1102,8 +1103,8 @@ namespace Sage.ApplicationServices.UI.Desktop
 		private void OpenDesktopMessageHandler(string message, object attachment)
 		{
 			string exceptionFileName;
-			// The first block saves or discards pending changes. A failure there is ignored, so
-			// that a new configuration can still be opened.
+			// The first block saves or discards pending changes. A failure there is shown, and the
+			// current configuration stays open, so that its changes are not lost.
 			try
 			{
 				if (_userModifiedTasks)
@@ -1122,8 +1123,10 @@ namespace Sage.ApplicationServices.UI.Desktop
 				// Save Current Taskbar Items State
                 _appshell.TaskBar.SaveState(Path.GetFileName(_desktopConfigProvider.CurrentConfigFile));
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				LogAndDisplayError(string.Format(Strings.ErrorOccurredSavingConfigurationFormat, ex.Message));
+				return;
 			}
 
 			// exceptionFileName stays empty, so the error text shown below does not include a file
@@ -1511,9 +1514,8 @@ namespace Sage.ApplicationServices.UI.Desktop
 		private void SendAssistPaneMessage(string sFileName, string sHelpTopicId)
 		{
 			IMessageTypeDescriptor descriptor = new MessageTypeDescriptor(tsAppShellMessages.LOAD_HELP);
-			// These values are inserted without escaping, so a quote in either one changes the
-			// XML.
-			descriptor.ExtendedXml = string.Format(@"<Params FileName='{0}' HelpTopicId='{1}' />", sFileName, sHelpTopicId);
+			// The values are escaped, so a quote or angle bracket in either one stays text.
+			descriptor.ExtendedXml = string.Format(@"<Params FileName='{0}' HelpTopicId='{1}' />", System.Security.SecurityElement.Escape(sFileName), System.Security.SecurityElement.Escape(sHelpTopicId));
 			_appshell.LocalMessageBoard.SendMessage(descriptor.Xml, null);
 		}
 

@@ -616,9 +616,10 @@ namespace Sage.ApplicationServices.UI.Desktop
         private void SaveDefaultConfig()
         {
             string newDesktopConfig = _defaultConfigTxt.Text;
-            // Any path not already ending in .dskx (case-insensitive) gets the extension appended:
-            // "C:\Cfg\a" becomes "C:\Cfg\a.dskx" and "C:\Cfg\a.dsk" becomes "C:\Cfg\a.dsk.dskx".
-            if (Path.GetExtension(newDesktopConfig).ToLower() != ConfigurationFileExtension)
+            // Any path not already ending in .dskx or .dsk (case-insensitive) gets the extension
+            // appended: "C:\Cfg\a" becomes "C:\Cfg\a.dskx". An old "C:\Cfg\a.dsk" is kept, and it is
+            // upgraded when the desktop loads it.
+            if (Path.GetExtension(newDesktopConfig).ToLower() != ConfigurationFileExtension && Path.GetExtension(newDesktopConfig).ToLower() != ".dsk")
             {
                 newDesktopConfig = newDesktopConfig + ConfigurationFileExtension;
             }
@@ -654,7 +655,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 			string newDesktopConfig = _defaultConfigTxt.Text;
 			// Same extension rule as SaveDefaultConfig. An empty box resolves to ".dskx", so OK is
 			// enabled only when the provider reports that the resolved file exists.
-			if (Path.GetExtension(newDesktopConfig).ToLower() != ConfigurationFileExtension)
+			if (Path.GetExtension(newDesktopConfig).ToLower() != ConfigurationFileExtension && Path.GetExtension(newDesktopConfig).ToLower() != ".dsk")
 			{
 				newDesktopConfig = newDesktopConfig + ConfigurationFileExtension;
 			}

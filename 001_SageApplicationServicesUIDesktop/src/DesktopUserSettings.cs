@@ -423,12 +423,13 @@ namespace Sage.ApplicationServices.UI.Desktop
 						string path = PathRegistrar.ResolveUrl(extended[i].Value).ToLower();
 						// A two-character path such as "c:" is a bare drive, and on its own it
 						// names the current directory on that drive. GetDirectoryRoot turns "c:"
-						// into "c:\", the real root, so that root keeps its slash.
+						// into "c:\", the real root, so that root keeps its slash; a registered
+						// "c:\" keeps it too.
 						if (path.Length == 2)				//see if this is a drive letter
 						{
 							path = Directory.GetDirectoryRoot(path);
 						}
-						else if (path.EndsWith(@"\"))
+						else if (path.EndsWith(@"\") && !path.EndsWith(@":\"))
 						{
 							path = path.Substring(0, path.Length - 1);
 						}

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Sage.ApplicationServices.UI.Desktop;
+using Sage.Desktop;
 using Sage.Messaging;
 using Sage.UI.AppShell;
 using Xunit;
@@ -83,6 +84,20 @@ namespace Tests.Part001
         public void Dispose()
         {
             Shell.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// A configuration updater that a test registers: it adds an "Updated" group once.
+    /// </summary>
+    public class GroupUpdater : IConfigUpdateProvider
+    {
+        public string UpdatedConfig { get; private set; }
+
+        public bool Update(string config)
+        {
+            UpdatedConfig = config.Replace("</Tasks>", "<Group Name=\"Updated\" /></Tasks>");
+            return !config.Contains("<Group Name=\"Updated\"");
         }
     }
 }

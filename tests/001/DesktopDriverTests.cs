@@ -69,7 +69,10 @@ namespace Tests.Part001
                 {
                     desktop.Start();
                     Assert.True(File.Exists(Path.Combine(Desktop.ConfigurationFolder, "Default.dskx")));
-                    Assert.Contains("Accounting", desktop.TaskGroups);
+                    Assert.Equal(new[] { "Accounting", "Payroll", "Web Resources" }, desktop.TaskGroups.Take(3));
+                    XElement web = XElement.Parse(DesktopConfigProvider.ReadEncryptedDataFromFile(Path.Combine(Desktop.ConfigurationFolder, "Default.dskx")))
+                        .Elements("Group").Single(g => (string)g.Attribute("Name") == "Web Resources");
+                    Assert.Contains("Connect with Support", web.Descendants("TaskInfo").Select(t => (string)t.Attribute("ShortName")));
                     Assert.Equal("Desktop - Default.dskx", desktop.Shell.Text);
                 }
                 new RegistryHelper(@"Software\Solvinor\Solvinor Office Desktop\Settings").SetKeyValue("DefaultDesktopConfig", Copy("Project Manager.dskx", "Legacy.dskx"));
@@ -161,6 +164,47 @@ namespace Tests.Part001
                     desktop.Click("OPEN_DESKTOP_MENU");
                     Assert.Equal("The desktop configuration " + invalid + " is invalid ", messages.Single());
                     Assert.True(askedAgain);
+
+                    // A home page with a URL and a Name only loads.
+                    string named = Path.Combine(Desktop.ConfigurationFolder, "Named.dskx");
+                    DesktopConfigProvider.WriteEncryptedDataToFile(named, "<Tasks><StartupTask><Task Type=\"Sage.UI.AppShell.WebLinkTask\"><TaskInfo ID=\"1\" Name=\"Home\" URL=\"http://home.example/\" /></Task></StartupTask><Group Name=\"Named\" /></Tasks>");
+                    Ui.AnswerFileDialog("Select Desktop Configuration", named, "Open");
+                    desktop.Click("OPEN_DESKTOP_MENU");
+                    Assert.Equal("Desktop - Named.dskx", desktop.Shell.Text);
+
+                    // A registered updater's change is saved into the file being loaded; a read-only
+                    // file is saved once, where the user chooses.
+                    string readOnly = Path.Combine(Desktop.ConfigurationFolder, "ReadOnly.dskx"), upgraded = Path.Combine(Desktop.ConfigurationFolder, "Upgraded.dsk");
+                    File.Copy(other, readOnly);
+                    File.SetAttributes(readOnly, FileAttributes.ReadOnly);
+                    string registrars = Path.Combine(_root, "SharedConfig", "Common Desktop", "Registrars.xml"), original = File.ReadAllText(registrars);
+                    try
+                    {
+                        File.WriteAllText(Path.Combine(_root, "Updates.xml"), "<Updates><Component Assembly=\"Tests\" Type=\"Tests.Part001.GroupUpdater\" /></Updates>");
+                        XElement withUpdater = XElement.Parse(original);
+                        withUpdater.Add(new XElement("Registrar", new XAttribute("Name", "ConfigurationUpdaters"),
+                            new XElement("Extension", new XAttribute("Key", "Test 1.0"), new XAttribute("Path", Path.Combine(_root, "Updates.xml")))));
+                        withUpdater.Save(registrars);
+                        Ui.AnswerFileDialog("Select Desktop Configuration", other, "Open");
+                        desktop.Click("OPEN_DESKTOP_MENU");
+                        XElement saved = XElement.Parse(DesktopConfigProvider.ReadEncryptedDataFromFile(other));
+                        Assert.Contains("Updated", saved.Elements("Group").Select(g => (string)g.Attribute("Name")));
+                        Assert.Contains("Test 1.0", saved.Element("UpdateLog").Elements("Update").Select(u => (string)u.Attribute("ID")));
+
+                        messages.Clear();
+                        Ui.AnswerFileDialog("Select Desktop Configuration", readOnly, "Open");
+                        Ui.AnswerMessageBox(messages);
+                        Ui.AnswerFileDialog("Save Desktop Configuration", upgraded, "Save");
+                        Ui.Answer(f => f.Text == "Save Desktop Configuration" && messages.Count == 2, f => f.Controls.OfType<Button>().First(b => b.Text == "Cancel").PerformClick());
+                        desktop.Click("OPEN_DESKTOP_MENU");
+                        Assert.Single(messages);
+                        Assert.Contains("<Group Name=\"Updated\"", DesktopConfigProvider.ReadEncryptedDataFromFile(upgraded));
+                    }
+                    finally
+                    {
+                        File.WriteAllText(registrars, original);
+                        File.SetAttributes(readOnly, FileAttributes.Normal);
+                    }
                 }
             });
         }
@@ -184,6 +228,9 @@ namespace Tests.Part001
                     Assert.Equal("Desktop 2.0", (string)saved.Element("UpdateLog").Element("Update").Attribute("ID"));
                     Assert.Equal("http://vendor.example/", (string)saved.Element("StartupTask").Descendants("TaskInfo").Single().Attribute("URL"));
                     Assert.Equal("False", (string)saved.Element("Options").Element("Option").Attribute("Value"));
+                    var document = new System.Xml.XmlDocument();
+                    document.LoadXml(saved.ToString());
+                    Assert.Contains("http://forms.example/new", new DesktopConfigProvider(desktop.Shell).UpdateTaskNode(document, "Order Forms", "http://forms.example/new"));
 
                     Ui.AnswerFileDialog("Save Desktop Configuration", Path.Combine(Desktop.ConfigurationFolder, "Copy.dsk"), "Save");
                     desktop.Click("SAVE_DESKTOP_AS_MENU");
@@ -248,6 +295,20 @@ namespace Tests.Part001
                     });
                     desktop.Click("DESKTOP_SETTINGS_MENU");
                     Assert.Equal("You have unsaved changes.  Would you like to save them before closing this window?", messages.Single());
+
+                    // An old configuration in the box (as browsing to one and agreeing to its upgrade
+                    // leaves it) can be saved as the default.
+                    string old = Copy("Project Manager.dskx", "Old.dsk");
+                    bool okEnabled = false;
+                    Ui.Answer("DesktopSettingsForm", form =>
+                    {
+                        Ui.Find<TextBox>(form, "_defaultConfigTxt").Text = old;
+                        okEnabled = Ui.Find<Button>(form, "_okBtn").Enabled;
+                        Ui.Click(form, okEnabled ? "_okBtn" : "_cancelBtn");
+                    });
+                    desktop.Click("DESKTOP_SETTINGS_MENU");
+                    Assert.True(okEnabled);
+                    SamePath(old, DesktopUserSettings.DefaultConfigurationFile);
                 }
             });
         }
@@ -324,6 +385,7 @@ namespace Tests.Part001
                         ToolStrip toolBar = desktop.ToolBar;
                         ToolStripComboBox search = (ToolStripComboBox)toolBar.Items["QUICK_SEARCH_TOOLBAR_COMBO"];
                         ToolStripComboBox source = (ToolStripComboBox)toolBar.Items["ASSIST_SOURCE_TOOLBAR_COMBO"];
+                        source.SelectedIndex = -1;
                         var messages = new List<string>();
                         Ui.AnswerMessageBox(messages);
                         desktop.Click("QUICK_SEARCH_MENU");
@@ -393,6 +455,10 @@ namespace Tests.Part001
                     Assert.True(File.Exists(Path.Combine(_root, "UserConfig", "TaskBarState", "Default.dskx.state")));
                     XElement config = XElement.Load(Path.Combine(_root, "SharedConfig", "Common Desktop", "Version 2.0", "User Assistance", "UAConfig.xml"));
                     Assert.Equal("Reports", (string)config.Descendants("QuickSearch").Single().Attribute("AppName"));
+                }
+                using (var desktop = new Desktop())
+                {
+                    Assert.Equal("Reports", desktop.ToolBar.Items["ASSIST_SOURCE_TOOLBAR_COMBO"].Text);
                 }
             });
         }

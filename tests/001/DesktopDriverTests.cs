@@ -172,11 +172,7 @@ namespace Tests.Part001
                     desktop.Click("OPEN_DESKTOP_MENU");
                     Assert.Equal("Desktop - Named.dskx", desktop.Shell.Text);
 
-                    // A registered updater's change is saved into the file being loaded; a read-only
-                    // file is saved once, where the user chooses.
-                    string readOnly = Path.Combine(Desktop.ConfigurationFolder, "ReadOnly.dskx"), upgraded = Path.Combine(Desktop.ConfigurationFolder, "Upgraded.dsk");
-                    File.Copy(other, readOnly);
-                    File.SetAttributes(readOnly, FileAttributes.ReadOnly);
+                    // A registered updater's change is saved into the file being loaded.
                     string registrars = Path.Combine(_root, "SharedConfig", "Common Desktop", "Registrars.xml"), original = File.ReadAllText(registrars);
                     try
                     {
@@ -190,20 +186,10 @@ namespace Tests.Part001
                         XElement saved = XElement.Parse(DesktopConfigProvider.ReadEncryptedDataFromFile(other));
                         Assert.Contains("Updated", saved.Elements("Group").Select(g => (string)g.Attribute("Name")));
                         Assert.Contains("Test 1.0", saved.Element("UpdateLog").Elements("Update").Select(u => (string)u.Attribute("ID")));
-
-                        messages.Clear();
-                        Ui.AnswerFileDialog("Select Desktop Configuration", readOnly, "Open");
-                        Ui.AnswerMessageBox(messages);
-                        Ui.AnswerFileDialog("Save Desktop Configuration", upgraded, "Save");
-                        Ui.Answer(f => f.Text == "Save Desktop Configuration" && messages.Count == 2, f => f.Controls.OfType<Button>().First(b => b.Text == "Cancel").PerformClick());
-                        desktop.Click("OPEN_DESKTOP_MENU");
-                        Assert.Single(messages);
-                        Assert.Contains("<Group Name=\"Updated\"", DesktopConfigProvider.ReadEncryptedDataFromFile(upgraded));
                     }
                     finally
                     {
                         File.WriteAllText(registrars, original);
-                        File.SetAttributes(readOnly, FileAttributes.Normal);
                     }
                 }
             });

@@ -164,33 +164,39 @@ namespace Tests.Part001
                     desktop.Click("OPEN_DESKTOP_MENU");
                     Assert.Equal("The desktop configuration " + invalid + " is invalid ", messages.Single());
                     Assert.True(askedAgain);
+                }
 
-                    // A home page with a URL and a Name only loads.
-                    string named = Path.Combine(Desktop.ConfigurationFolder, "Named.dskx");
-                    DesktopConfigProvider.WriteEncryptedDataToFile(named, "<Tasks><StartupTask><Task Type=\"Sage.UI.AppShell.WebLinkTask\"><TaskInfo ID=\"1\" Name=\"Home\" URL=\"http://home.example/\" /></Task></StartupTask><Group Name=\"Named\" /></Tasks>");
-                    Ui.AnswerFileDialog("Select Desktop Configuration", named, "Open");
-                    desktop.Click("OPEN_DESKTOP_MENU");
-                    Assert.Equal("Desktop - Named.dskx", desktop.Shell.Text);
+                // A home page with a URL and a Name only loads.
+                string named = Path.Combine(Desktop.ConfigurationFolder, "Named.dsk");
+                DesktopConfigProvider.WriteEncryptedDataToFile(named, "<Tasks><StartupTask><Task Type=\"Sage.UI.AppShell.WebLinkTask\"><TaskInfo ID=\"1\" Name=\"Home\" URL=\"http://home.example/\" /></Task></StartupTask><Group Name=\"Named\" /></Tasks>");
+                using (var desktop = new Desktop(named))
+                {
+                    desktop.Start();
+                    Assert.Equal("Desktop - Named.dsk", desktop.Shell.Text);
+                }
 
-                    // A registered updater's change is saved into the file being loaded.
-                    string registrars = Path.Combine(_root, "SharedConfig", "Common Desktop", "Registrars.xml"), original = File.ReadAllText(registrars);
-                    try
+                // A registered updater's change is saved into the file being loaded.
+                string updated = Path.Combine(Desktop.ConfigurationFolder, "Updated.dsk");
+                File.Copy(other, updated);
+                string registrars = Path.Combine(_root, "SharedConfig", "Common Desktop", "Registrars.xml"), original = File.ReadAllText(registrars);
+                try
+                {
+                    File.WriteAllText(Path.Combine(_root, "Updates.xml"), "<Updates><Component Assembly=\"Tests\" Type=\"Tests.Part001.GroupUpdater\" /></Updates>");
+                    XElement withUpdater = XElement.Parse(original);
+                    withUpdater.Add(new XElement("Registrar", new XAttribute("Name", "ConfigurationUpdaters"),
+                        new XElement("Extension", new XAttribute("Key", "Test 1.0"), new XAttribute("Path", Path.Combine(_root, "Updates.xml")))));
+                    withUpdater.Save(registrars);
+                    using (var desktop = new Desktop(updated))
                     {
-                        File.WriteAllText(Path.Combine(_root, "Updates.xml"), "<Updates><Component Assembly=\"Tests\" Type=\"Tests.Part001.GroupUpdater\" /></Updates>");
-                        XElement withUpdater = XElement.Parse(original);
-                        withUpdater.Add(new XElement("Registrar", new XAttribute("Name", "ConfigurationUpdaters"),
-                            new XElement("Extension", new XAttribute("Key", "Test 1.0"), new XAttribute("Path", Path.Combine(_root, "Updates.xml")))));
-                        withUpdater.Save(registrars);
-                        Ui.AnswerFileDialog("Select Desktop Configuration", other, "Open");
-                        desktop.Click("OPEN_DESKTOP_MENU");
-                        XElement saved = XElement.Parse(DesktopConfigProvider.ReadEncryptedDataFromFile(other));
-                        Assert.Contains("Updated", saved.Elements("Group").Select(g => (string)g.Attribute("Name")));
-                        Assert.Contains("Test 1.0", saved.Element("UpdateLog").Elements("Update").Select(u => (string)u.Attribute("ID")));
+                        desktop.Start();
                     }
-                    finally
-                    {
-                        File.WriteAllText(registrars, original);
-                    }
+                    XElement saved = XElement.Parse(DesktopConfigProvider.ReadEncryptedDataFromFile(updated));
+                    Assert.Contains("Updated", saved.Elements("Group").Select(g => (string)g.Attribute("Name")));
+                    Assert.Contains("Test 1.0", saved.Element("UpdateLog").Elements("Update").Select(u => (string)u.Attribute("ID")));
+                }
+                finally
+                {
+                    File.WriteAllText(registrars, original);
                 }
             });
         }

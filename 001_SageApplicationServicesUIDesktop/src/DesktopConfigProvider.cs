@@ -721,7 +721,6 @@ namespace Sage.ApplicationServices.UI.Desktop
         public string AddWebResourcesNodes(XmlDocument taskDocument, string shortName, string url)
         {
             String strXMLTaskConfiguration = String.Empty;
-            System.Xml.XmlNode xmlTasks = taskDocument.SelectSingleNode("//Tasks");
             XmlDocumentBuilder docBuilder = new Sage.Xml.XmlDocumentBuilder(taskDocument);
             System.Xml.XmlNode xmlGroup = taskDocument.SelectSingleNode("//Tasks/Group[contains(@Name, 'Web Resource')]");
             System.Xml.XmlNode taskNode = taskDocument.CreateElement("Task");

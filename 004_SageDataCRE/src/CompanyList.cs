@@ -199,7 +199,7 @@ namespace Sage.Data.CRE
             // gives the earlier company.
             Company newCompany = new Company();
 
-            if (newCompany != null && companyRow != null)
+            if (companyRow != null)
             {
                 newCompany.CompanyId = companyRow.CompanyId;
                 newCompany.CompanyName = companyRow.CompanyName;

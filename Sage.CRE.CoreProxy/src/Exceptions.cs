@@ -28,10 +28,10 @@ namespace Sage.CRE.CoreProxy
                 strErrorMessage += "\n" + (item != null ? item.ToString() : "null");
             }
             strErrorMessage += "\n\nStack:\n" + exception.StackTrace;
-            using (System.Diagnostics.EventLog eventlogAccessState = new System.Diagnostics.EventLog("Sage"))
+            using (System.Diagnostics.EventLog eventLog = new System.Diagnostics.EventLog("Sage"))
             {
-                eventlogAccessState.Source = "Core Proxy Service";
-                eventlogAccessState.WriteEntry(strErrorMessage, System.Diagnostics.EventLogEntryType.Error);
+                eventLog.Source = "Core Proxy Service";
+                eventLog.WriteEntry(strErrorMessage, System.Diagnostics.EventLogEntryType.Error);
             }
             // The client gets only the message; parameters and stack stay in the event log.
             throw new System.ServiceModel.FaultException(exception.Message);

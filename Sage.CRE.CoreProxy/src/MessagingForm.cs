@@ -79,9 +79,9 @@ namespace Sage.CRE.CoreProxy {
             base.OnLoad(e);
 
             // Remove window from task bar
-            var filter = NativeFunctions.GetWindowLong(Handle, GetWindowLong.GWL_EXSTYLE);
+            var extendedStyle = NativeFunctions.GetWindowLong(Handle, GetWindowLong.GWL_EXSTYLE);
             // WS_EX_TOOLWINDOW keeps this hidden window off the task bar.
-            NativeFunctions.SetWindowLong(Handle, GetWindowLong.GWL_EXSTYLE, filter | ExtendedWindowStyles.WS_EX_TOOLWINDOW);
+            NativeFunctions.SetWindowLong(Handle, GetWindowLong.GWL_EXSTYLE, extendedStyle | ExtendedWindowStyles.WS_EX_TOOLWINDOW);
 
             // Setup messages
             WindowHandle = Handle;
@@ -226,13 +226,11 @@ namespace Sage.CRE.CoreProxy {
         /// thread.
         /// </summary>
         internal static ReportForm CreateReportForm() {
-            var rfReportForm = SendTransaction<ReportForm>((uint)CreateReportFormMessage, null);
-            return rfReportForm;
+            return SendTransaction<ReportForm>((uint)CreateReportFormMessage, null);
         }
         
         internal static ReportUserControlHostForm CreateReportUserControlHostForm() {
-            var frm = SendTransaction<ReportUserControlHostForm>((uint)CreateReportUserControlHostFormMessage, null);
-            return frm;
+            return SendTransaction<ReportUserControlHostForm>((uint)CreateReportUserControlHostFormMessage, null);
         }
         
         /// <summary>

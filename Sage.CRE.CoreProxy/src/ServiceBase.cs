@@ -32,11 +32,11 @@ namespace Sage.CRE.CoreProxy {
             if(!ServiceObjectHierarchy.ObjectDictionary.ContainsKey(strObjectGUID)) {
 
                 // Create object
-                var _object = (ObjectType) (typeof(SubclassType).InvokeMember("CreateObject", BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, null, null, null));
+                var newObject = (ObjectType) (typeof(SubclassType).InvokeMember("CreateObject", BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, null, null, null));
                 
                 // Save object in reference system
-                ServiceObjectHierarchy.ObjectDictionary[strObjectGUID] = _object;
-                ServiceObjectHierarchy.ReferenceDictionary[_object] = strObjectGUID;
+                ServiceObjectHierarchy.ObjectDictionary[strObjectGUID] = newObject;
+                ServiceObjectHierarchy.ReferenceDictionary[newObject] = strObjectGUID;
             }
 
             // Return object as it would be without remoting system
@@ -73,9 +73,9 @@ namespace Sage.CRE.CoreProxy {
 
                 // Create child reference so that we can find children and close them easily
                 if(strParentGUID != null) {
-                    var _parentChildKeys = GetChildGUIDs(strParentGUID);
+                    var childGUIDs = GetChildGUIDs(strParentGUID);
                     // Used as a set; the value is never read.
-                    _parentChildKeys[strNewGUID] = null;
+                    childGUIDs[strNewGUID] = null;
                 }
             }
 
@@ -109,9 +109,9 @@ namespace Sage.CRE.CoreProxy {
 
             // Kill off all child objects first
             if(ServiceObjectHierarchy.ParentChildrenGUIDDictionary.ContainsKey(strParentGUID)) {
-                var _parentChildKeys = ServiceObjectHierarchy.ParentChildrenGUIDDictionary[strParentGUID].ChildGUIDs;
-                foreach(var _child in _parentChildKeys) {
-                    DereferenceObject(_child.Key);
+                var childGUIDs = ServiceObjectHierarchy.ParentChildrenGUIDDictionary[strParentGUID].ChildGUIDs;
+                foreach(var child in childGUIDs) {
+                    DereferenceObject(child.Key);
                 }
                 ServiceObjectHierarchy.ParentChildrenGUIDDictionary.Remove(strParentGUID);
             }

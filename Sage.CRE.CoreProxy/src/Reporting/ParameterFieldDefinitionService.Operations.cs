@@ -229,10 +229,10 @@ namespace Sage.CRE.CoreProxy.Reporting
             {
 				// The values are handed back as identifiers, registered under this definition's
 				// identifier, rather than serialized directly.
-				IParameterValue[] ret_ = GetObject(strParameterFieldDefinitionGUID).DefaultValues;
+				IParameterValue[] defaultValues = GetObject(strParameterFieldDefinitionGUID).DefaultValues;
 				// A null array from the definition stays null for the caller; an empty array
 				// becomes an empty set of references.
-				return (ret_ == null ? null : ParameterValueService.CreateReferences(strParameterFieldDefinitionGUID, ret_));
+				return (defaultValues == null ? null : ParameterValueService.CreateReferences(strParameterFieldDefinitionGUID, defaultValues));
             }
             catch (System.Exception ex)
             {
@@ -357,10 +357,10 @@ namespace Sage.CRE.CoreProxy.Reporting
         {
             try
             {
-				IParameterValue[] ret_ = GetObject(strParameterFieldDefinitionGUID).CurrentValues;
+				IParameterValue[] currentValues = GetObject(strParameterFieldDefinitionGUID).CurrentValues;
 				// Same reference handling as GetDefaultValues: null passes through, each value
 				// gets its own identifier.
-				return (ret_ == null ? null : ParameterValueService.CreateReferences(strParameterFieldDefinitionGUID, ret_));
+				return (currentValues == null ? null : ParameterValueService.CreateReferences(strParameterFieldDefinitionGUID, currentValues));
             }
             catch (System.Exception ex)
             {

@@ -63,10 +63,10 @@ namespace Sage.CRE.CoreProxy.Reporting
             {
 				// The conversion may yield null, which is passed through as a null reference
 				// instead of a fault.
-				IParameterDiscreteValue ret_ = GetObject(strParameterValueGUID).GetAsParameterDiscreteValue();
+				IParameterDiscreteValue discreteValue = GetObject(strParameterValueGUID).GetAsParameterDiscreteValue();
 				// The new reference is registered under this value's identifier so it can be found
 				// again through ParameterDiscreteValueService.
-				return (ret_ == null ? null : ParameterDiscreteValueService.GetReference(strParameterValueGUID, ret_));
+				return (discreteValue == null ? null : ParameterDiscreteValueService.GetReference(strParameterValueGUID, discreteValue));
             }
             catch (System.Exception ex)
             {
@@ -79,9 +79,9 @@ namespace Sage.CRE.CoreProxy.Reporting
         {
             try
             {
-				IParameterRangeValue ret_ = GetObject(strParameterValueGUID).GetAsParameterRangeValue();
+				IParameterRangeValue rangeValue = GetObject(strParameterValueGUID).GetAsParameterRangeValue();
 				// Registered under this value's identifier so later range calls can resolve it.
-				return (ret_ == null ? null : ParameterRangeValueService.GetReference(strParameterValueGUID, ret_));
+				return (rangeValue == null ? null : ParameterRangeValueService.GetReference(strParameterValueGUID, rangeValue));
             }
             catch (System.Exception ex)
             {

@@ -20,19 +20,14 @@ namespace Sage.CRE.CoreProxy.Reporting
         /// </summary>
         public static Sage.STO.Core.Reporting.IProxyInformation CreateObject()
         {
-			ProxyInformation ret_ = new ProxyInformation();
-            return ret_;
+            return new ProxyInformation();
         }
 
         public void SetKillProxyOnReportClose(string strProxyInformationGUID, bool bKillProxyOnReportClose)
         {
             try
             {
-// The cast requires the registered object to be a ProxyInformation; any other implementation of
-// the interface faults with an invalid cast.
-ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID)));
-
-				cpType_.KillProxyOnReportClose = bKillProxyOnReportClose;
+				GetObject(strProxyInformationGUID).KillProxyOnReportClose = bKillProxyOnReportClose;
             }
             catch (System.Exception ex)
             {
@@ -45,9 +40,7 @@ ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID
         {
             try
             {
-ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID)));
-
-				return cpType_.KillProxyOnReportClose;
+				return GetObject(strProxyInformationGUID).KillProxyOnReportClose;
             }
             catch (System.Exception ex)
             {
@@ -60,12 +53,10 @@ ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID
         {
             try
             {
-// The report is resolved first, so an unknown report identifier faults before the proxy object is
-// looked up or changed.
-IReport oIReport = ((IReport)(ReportService.GetObject(strReportGUID)));
-ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID)));
-
-				cpType_.KillProxyOnReportCloseReport = oIReport;
+				// The report is resolved first, so an unknown report identifier faults before the proxy object is
+				// looked up or changed.
+				IReport report = ReportService.GetObject(strReportGUID);
+				GetObject(strProxyInformationGUID).KillProxyOnReportCloseReport = report;
             }
             catch (System.Exception ex)
             {
@@ -77,11 +68,10 @@ ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID
         {
             try
             {
-ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID)));
-IReport ret_ = cpType_.KillProxyOnReportCloseReport;
+				IReport report = GetObject(strProxyInformationGUID).KillProxyOnReportCloseReport;
 				// The report reference is created with no owning identifier, unlike value
 				// references which are tied to their parent.
-				return (ret_ == null ? null : ReportService.GetReference(null, ret_));
+				return (report == null ? null : ReportService.GetReference(null, report));
             }
             catch (System.Exception ex)
             {
@@ -94,11 +84,9 @@ IReport ret_ = cpType_.KillProxyOnReportCloseReport;
         {
             try
             {
-ProxyInformation cpType_ = ((ProxyInformation)(GetObject(strProxyInformationGUID)));
-
 				// Zero returned on failure is only the compiler-required fallback, not a real
 				// count of open forms.
-				return cpType_.NumberReportFormsOpen;
+				return GetObject(strProxyInformationGUID).NumberReportFormsOpen;
             }
             catch (System.Exception ex)
             {

@@ -17,8 +17,7 @@ namespace Sage.Data.CRE
         /// <returns></returns>
         public static ConnectionInitializers Load()
         {
-            ConnectionInitializers connect = new ConnectionInitializers();
-            return connect;
+            return new ConnectionInitializers();
         }
 
         /// <summary>

@@ -9,8 +9,8 @@ namespace Sage.Data.CRE
     {
         private string _dataFolderHintPathId;
         private string _dataFolderPath;
-        private string _cachedDescription;
-        private int _cachedDataFolderType;
+        private string _description;
+        private int _dataFolderType;
         private bool _hide;
 
         public DataFolderHintPath()
@@ -26,8 +26,8 @@ namespace Sage.Data.CRE
             {
                 _dataFolderHintPathId = hintPathRow.DataFolderHintPathId;
                 _dataFolderPath = hintPathRow.DataFolderPath;
-                _cachedDescription = hintPathRow.Description;
-                _cachedDataFolderType = hintPathRow.DataFolderType;
+                _description = hintPathRow.Description;
+                _dataFolderType = hintPathRow.DataFolderType;
                 _hide = hintPathRow.Hide;
             }
         }
@@ -55,8 +55,8 @@ namespace Sage.Data.CRE
         /// </summary>
         public string Description
         {
-            get { return _cachedDescription; }
-            set { _cachedDescription = value; }
+            get { return _description; }
+            set { _description = value; }
         }
 
         /// <summary>
@@ -64,8 +64,8 @@ namespace Sage.Data.CRE
         /// </summary>
         public int DataFolderType
         {
-            get { return _cachedDataFolderType; }
-            set { _cachedDataFolderType = value; }
+            get { return _dataFolderType; }
+            set { _dataFolderType = value; }
         }
 
         /// <summary>

@@ -197,8 +197,7 @@ namespace UpgradeCrystalReports
             // The location stays empty when no RPT entry exists. The company-folder upgrade treats
             // empty as "search the company folder first".
             ReportFileLocation = string.Empty;
-            FileOpenerUtility fou = null;
-            fou = new FileOpenerUtility(CompanyDataFolder, UserName, Password);
+            FileOpenerUtility fou = new FileOpenerUtility(CompanyDataFolder, UserName, Password);
             
             Int16 CTLFile = fou.OpenDataFile("ts", "ctl");
             CTLRepository repoCTL = new CTLRepository();
@@ -471,8 +470,7 @@ namespace UpgradeCrystalReports
         {
             string strWow6432 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
             string strWow6432Folder = Path.Combine(strWow6432, Properties.Resources.UFLSubdirectory);
-            string strU2LTS_DLL_Filename = Path.Combine(strWow6432Folder, Properties.Resources.U2LTS_DLL_Filename);
-            return strU2LTS_DLL_Filename;
+            return Path.Combine(strWow6432Folder, Properties.Resources.U2LTS_DLL_Filename);
         }
 
         private string GetFullCurrentVersion_U2LTS_DLL_Filename()
@@ -480,8 +478,7 @@ namespace UpgradeCrystalReports
 
             string strCommonFolder = Sage.Configuration.Paths.SharedFolder;
 
-            string strCURU2LTS_DLL_Filename = Path.Combine(strCommonFolder, Properties.Resources.U2LTS_DLL_Filename);
-            return strCURU2LTS_DLL_Filename;
+            return Path.Combine(strCommonFolder, Properties.Resources.U2LTS_DLL_Filename);
         }
 
         /// <summary>
@@ -1224,10 +1221,9 @@ namespace UpgradeCrystalReports
                 _log.WriteLine(System.Environment.NewLine + System.Environment.NewLine);
 
                 // Get the report menu designs (unprocessed, meaning that they may be paths)
-                var hsRptUnprocessed = new HashSet<string>();
                 // These are raw names from the report menus. They may be bare filenames or paths,
                 // and LocateReportAndBuildFullPath resolves them below.
-                hsRptUnprocessed = MnuServices.GetCrystalReportsFromReportMenus();
+                var hsRptUnprocessed = MnuServices.GetCrystalReportsFromReportMenus();
 
                 // Get the task journal designs from PJ
                 PJM_UpgradeTaskJournals(ref hsRptUnprocessed);
@@ -1543,10 +1539,8 @@ namespace UpgradeCrystalReports
                 {
                     BLInvoiceFormatRepository repoBLInvoiceFormat = new BLInvoiceFormatRepository();
                     repoBLInvoiceFormat.OpenSession(CompanyDataFolder, nStandardFile);
-                    IEnumerable<BLInvoiceFormat> invformats = null;
-
                     //  Get the invoice designs
-                    invformats = repoBLInvoiceFormat.GetAll();
+                    IEnumerable<BLInvoiceFormat> invformats = repoBLInvoiceFormat.GetAll();
 
                     //  Merge these designs with the other designs
                     if (invformats != null)
@@ -1637,9 +1631,7 @@ namespace UpgradeCrystalReports
                     ARCustomerFieldsForSPSRepository repoFieldsForSPS = new ARCustomerFieldsForSPSRepository();
                     repoFieldsForSPS.OpenSession(CompanyDataFolder, nARMFile);
                     //  Get the SM Invoice Format fields
-                    IEnumerable<ARCustomerFieldsForSPS> spsFields = null;
-
-                    spsFields = repoFieldsForSPS.GetAllARCustomerDetail();
+                    IEnumerable<ARCustomerFieldsForSPS> spsFields = repoFieldsForSPS.GetAllARCustomerDetail();
                     
                     if (spsFields != null)
                     {

@@ -42,8 +42,8 @@ namespace Sage.ApplicationServices.UI.Desktop
 		private SortedList _applicationHelpMap;
 		private DesktopConfigProvider _desktopConfigProvider;
 		private bool _isInitialized;
-		private IToolBarCombo quickSearchtools =null;
-		private IToolBarCombo AssistSourcetools =null;
+		private IToolBarCombo _quickSearchCombo =null;
+		private IToolBarCombo _assistSourceCombo =null;
 		private IMessageTargetDispatcher _messageTargetDispatcher;
 		private IMessageTargetDispatcher _globalMessageTargetDispatcher;
 		private string sMachineName =  string.Empty;
@@ -285,7 +285,7 @@ namespace Sage.ApplicationServices.UI.Desktop
                     if (viewSetting != null)
                     {   
                         XmlNode namedItem = viewSetting.GetNamedItem(APPNAME, "");
-                        namedItem.Value = AssistSourcetools.TextBoxValue;
+                        namedItem.Value = _assistSourceCombo.TextBoxValue;
                     }
                 }
                 // The document is saved once for each child of the root node, after that child's
@@ -597,11 +597,11 @@ namespace Sage.ApplicationServices.UI.Desktop
 							// _applicationHelpMap is set to null at the end of AddDesktopToolBar,
 							// which runs before this method during Initialize, so the combo's
 							// choices, which hold the map's names, are asked instead.
-							if (AssistSourcetools != null)
+							if (_assistSourceCombo != null)
 							{
-								if (AssistSourcetools.ChoiceList.Contains(appName))
+								if (_assistSourceCombo.ChoiceList.Contains(appName))
 								{
-									AssistSourcetools.TextBoxValue = appName;
+									_assistSourceCombo.TextBoxValue = appName;
 								}
 							}
 						}
@@ -686,24 +686,24 @@ namespace Sage.ApplicationServices.UI.Desktop
 
 				// The quick search combo is appended after the separator below, so it sits in its
 				// own group next to the assistance source combo.
-				quickSearchtools = factory.CreateCombo(_assistPaneIconIndex, Strings.QuickSearch, 
+				_quickSearchCombo = factory.CreateCombo(_assistPaneIconIndex, Strings.QuickSearch, 
                     "QUICK_SEARCH_MENU", _id, "QUICK_SEARCH_TOOLBAR_COMBO");
 				tbSeparator = ((IToolBarItemFactory)desktopToolBar).CreateSeparator(_id);
 				desktopToolBar.Append(tbSeparator);
-				quickSearchtools.Editable = true;
+				_quickSearchCombo.Editable = true;
 			    
-				quickSearchtools.TextBoxValue = Strings.QuickSearchText;
-				quickSearchtools.Width = 150;
+				_quickSearchCombo.TextBoxValue = Strings.QuickSearchText;
+				_quickSearchCombo.Width = 150;
 				// PersistTextBoxValue asks the toolbar to keep the typed search text.
-				quickSearchtools.PersistTextBoxValue = true;
-				((IToolBarButton)quickSearchtools).Text = Strings.QuickSearch;
-				desktopToolBar.Append(quickSearchtools);
+				_quickSearchCombo.PersistTextBoxValue = true;
+				((IToolBarButton)_quickSearchCombo).Text = Strings.QuickSearch;
+				desktopToolBar.Append(_quickSearchCombo);
 
-				AssistSourcetools = factory.CreateCombo(_assistPaneIconIndex, Strings.AssistanceSource, 
+				_assistSourceCombo = factory.CreateCombo(_assistPaneIconIndex, Strings.AssistanceSource, 
                     "ASSIST_SOURCE_MENU", _id, "ASSIST_SOURCE_TOOLBAR_COMBO");
-				AssistSourcetools.Width = 150;
-				AssistSourcetools.Editable = false;
-				((IToolBarButton)AssistSourcetools).Text = Strings.AssistanceSource;
+				_assistSourceCombo.Width = 150;
+				_assistSourceCombo.Editable = false;
+				((IToolBarButton)_assistSourceCombo).Text = Strings.AssistanceSource;
 
 				// The help map is built here only to fill the assistance source combo. It is
 				// cleared again below, so that ApplicationMenuHandler rebuilds it on the first
@@ -720,10 +720,10 @@ namespace Sage.ApplicationServices.UI.Desktop
 				for (int i = 0; i <= _applicationHelpMap.Count - 1; i++)
 				{
 					key = _applicationHelpMap.GetKey(i).ToString();
-					AssistSourcetools.Add(key);
+					_assistSourceCombo.Add(key);
 				}
                 
-				desktopToolBar.Append(AssistSourcetools);
+				desktopToolBar.Append(_assistSourceCombo);
 
 				IToolBarButton button = factory.CreateButton(_goButtonIconIndex, Strings.GoText, 
 					"GO_TOOLBAR_BTN", _id, "GO_TOOLBAR_BTN");
@@ -982,26 +982,26 @@ namespace Sage.ApplicationServices.UI.Desktop
 
 		private void DoQuickSearch()
 		{
-			string search = quickSearchtools.TextBoxValue;
+			string search = _quickSearchCombo.TextBoxValue;
 			// Each searched term is added to the combo's choice list once; an empty box or the
 			// placeholder prompt is not a term.
-			if (search.Length > 0 && !search.Equals(Strings.QuickSearchText) && !quickSearchtools.ChoiceList.Contains(search))
+			if (search.Length > 0 && !search.Equals(Strings.QuickSearchText) && !_quickSearchCombo.ChoiceList.Contains(search))
 			{
-				quickSearchtools.Add(search);
+				_quickSearchCombo.Add(search);
 			}
 			if (AssistancePaneExist() == false)
 			{
 				// An empty box, or one still showing the placeholder prompt, counts as having no
 				// keyword.
-				if (quickSearchtools.TextBoxValue.Length == 0 || search.Equals(Strings.QuickSearchText))
+				if (_quickSearchCombo.TextBoxValue.Length == 0 || search.Equals(Strings.QuickSearchText))
 				{
 					MessageBox.Show("Please type a keyword to search!");
 				}
 				else
 				{
-					if (AssistSourcetools.TextBoxValue.Length > 0)
+					if (_assistSourceCombo.TextBoxValue.Length > 0)
 					{
-						LaunchAssistancePane(AssistSourcetools.TextBoxValue, null, true, search);
+						LaunchAssistancePane(_assistSourceCombo.TextBoxValue, null, true, search);
 					}
 					else
 					{
@@ -1012,15 +1012,15 @@ namespace Sage.ApplicationServices.UI.Desktop
 			}
 			else
 			{
-				if (quickSearchtools.TextBoxValue.Length == 0 || search.Equals(Strings.QuickSearchText))
+				if (_quickSearchCombo.TextBoxValue.Length == 0 || search.Equals(Strings.QuickSearchText))
 				{
 					MessageBox.Show("Please type a keyword to search!");
 				}
 				else
 				{
-					if (AssistSourcetools.TextBoxValue.Length > 0)
+					if (_assistSourceCombo.TextBoxValue.Length > 0)
 					{
-						QuickSearchSendMessage(AssistSourcetools.TextBoxValue, search);
+						QuickSearchSendMessage(_assistSourceCombo.TextBoxValue, search);
 					}
 					else
 					{
@@ -1048,7 +1048,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 		private void AssistSourceMenuHandler(string messageDescriptor, object attachment)
 		{
 			// not documented, this msg is apparently used as a non-functional placeholder.
-			string selection = AssistSourcetools.TextBoxValue;
+			string selection = _assistSourceCombo.TextBoxValue;
 		}
 
 		private void assistPaneExited(object sender, EventArgs args)

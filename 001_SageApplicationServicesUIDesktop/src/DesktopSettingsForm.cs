@@ -474,9 +474,9 @@ namespace Sage.ApplicationServices.UI.Desktop
             if (m.Msg == WM_NCLBUTTONDOWN)
             {
 				// For this message wParam carries the hit-test code of the caption area clicked.
-				int val = (int)m.WParam;
-				/* Val of 21 is the help button */
-				if(val == 21)
+				int hitTestCode = (int)m.WParam;
+				/* A hit-test code of 21 is the help button */
+				if(hitTestCode == 21)
 				{
 					WindowsHelp windowsHelp = new WindowsHelp();
 					windowsHelp.ShowHelp("SageDesktop.chm", "Settings/windowDesktopSettings.htm");
@@ -592,8 +592,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 
         private string ConfigurationFile()
         {
-            string file = System.IO.Path.Combine(ConfigLocator.ConfigurationFolder, ApplicationSettingsFileName);
-            return file;
+            return System.IO.Path.Combine(ConfigLocator.ConfigurationFolder, ApplicationSettingsFileName);
         }
 
         private string HelpFile

@@ -414,7 +414,7 @@ namespace Sage.ApplicationServices.UI.Desktop
 				// folders are registered, so callers never get an empty or null array.
 				if (extended.Length > 0)
 				{
-					ArrayList temp = new ArrayList();
+					ArrayList extensionTemplates = new ArrayList();
 					for (int i = 0; i < extended.Length; i++)
 					{
 						// Registered values may be specialpath URLs, so each one is resolved
@@ -440,18 +440,18 @@ namespace Sage.ApplicationServices.UI.Desktop
 						{
 							if (Directory.GetDirectories(path).Length > 0)
 							{
-								temp.Add(new TemplateInfo(extended[i].Key, path));
+								extensionTemplates.Add(new TemplateInfo(extended[i].Key, path));
 							}
 						}
 					}
 					// One extra slot is kept for "Common". For example, 3 usable extension folders
 					// give an array of length 4, with the extensions at indexes 1 to 3 in registry
 					// order.
-					templatesArray = new TemplateInfo[temp.Count + 1];
+					templatesArray = new TemplateInfo[extensionTemplates.Count + 1];
 					templatesArray[0] = common;
-					for (int i = 0; i < temp.Count; i++)
+					for (int i = 0; i < extensionTemplates.Count; i++)
 					{
-						templatesArray[i + 1] = (TemplateInfo)temp[i];
+						templatesArray[i + 1] = (TemplateInfo)extensionTemplates[i];
 					}
 
 				}

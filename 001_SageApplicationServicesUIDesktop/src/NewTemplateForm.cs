@@ -141,8 +141,7 @@ namespace Sage.ApplicationServices.UI.Desktop
         #region ConfigurationFile()
         private string ConfigurationFile()
         {
-            string config = Path.Combine(ConfigLocator.ConfigurationFolder, this.ApplicationConfigurationFile);
-            return config;
+            return Path.Combine(ConfigLocator.ConfigurationFolder, this.ApplicationConfigurationFile);
         }
 		#endregion
         #region HelpFile

@@ -1245,7 +1245,7 @@ namespace Sage.ApplicationServices.UI.Desktop
         {
             byte[] data = new byte[Encoding.UTF8.GetByteCount(filedata)];
 
-            int i = Encoding.UTF8.GetBytes(filedata.ToCharArray(), 0, filedata.Length, data, 0);
+            Encoding.UTF8.GetBytes(filedata.ToCharArray(), 0, filedata.Length, data, 0);
             data = Crypto(data, EncryptionAction.Encrypt);
 
             FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);

@@ -153,9 +153,8 @@ namespace Sage.ApplicationServices.UI.Desktop
 				// From here on, every window title update also shows the current config file name.
 				_appshell.BeforeWindowTitleUpdate += new WindowTitleUpdateHandler(OnUpdateWindowTitle);
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
-				string errMsg = ex.Message;
 				status = false;
 			}
 			finally
@@ -199,7 +198,7 @@ namespace Sage.ApplicationServices.UI.Desktop
             if (!bCanClose)
             {
                 // Modify the window states here
-                ArrayList arUnmarksModals = new ArrayList();
+                ArrayList arDisabledWindows = new ArrayList();
 
                 IActiveTaskRegistryProvider provider = (IActiveTaskRegistryProvider)_appshell;
                 foreach (ITaskInstance instance in provider.ActiveTaskRegistry.RunningTaskInstances())
@@ -210,7 +209,7 @@ namespace Sage.ApplicationServices.UI.Desktop
                         if (win.IsWindowEnabled())
                         {
                             win.EnableWindow(false);
-                            arUnmarksModals.Add(win);
+                            arDisabledWindows.Add(win);
                         }
                         else
                         {
@@ -218,7 +217,7 @@ namespace Sage.ApplicationServices.UI.Desktop
                             if (!winPopup.IsNull && winPopup.IsWindowEnabled())
                             {
                                 winPopup.EnableWindow(false);
-                                arUnmarksModals.Add(winPopup);
+                                arDisabledWindows.Add(winPopup);
                             }
                         }
                     }
@@ -231,7 +230,7 @@ namespace Sage.ApplicationServices.UI.Desktop
                     MessageBoxIcon.Warning);
 
                 // Reset window states.
-                foreach (Win32Window win in arUnmarksModals)
+                foreach (Win32Window win in arDisabledWindows)
                 {
                     win.EnableWindow(true);
                 }
@@ -608,9 +607,8 @@ namespace Sage.ApplicationServices.UI.Desktop
 					}
 				}
 			}
-			catch(Exception ex)
+			catch(Exception)
 			{
-				string errMsg = ex.Message;
 			}
 		}
 
@@ -1554,7 +1552,6 @@ namespace Sage.ApplicationServices.UI.Desktop
                     sd.AddLicenseInfoTextLine(Strings.ThisProductIsLicensedTo, true, false);
                     sd.AddLicenseInfoTextLine(Environment.UserName, false, true);
 
-                    IntPtr hBitmap = IntPtr.Zero;
                     Bitmap bitmap = new Bitmap(Path.Combine(ConfigLocator.ConfigurationFolder, "AboutBoxEULA.bmp"));
                     // GetHbitmap creates a GDI bitmap handle, which is handed to the about box
                     // data.
